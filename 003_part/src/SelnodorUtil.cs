@@ -1,0 +1,39 @@
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+
+using System.Drawing.Imaging;
+using System.Windows.Forms;
+
+public class SelnodorUtil : IDisposable
+{
+    Bitmap Bp;
+    unsafe int* WorkBuf;
+
+    public unsafe SelnodorUtil()
+    {
+        // Size is in bytes, not ints; contents start uninitialized.
+        WorkBuf = (int*)Marshal.AllocHGlobal(1152056);
+    }
+
+    unsafe private void lb()
+    {
+        Marshal.FreeHGlobal((IntPtr)WorkBuf);
+    }
+
+    protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool t)
+    {
+        if(t)
+        {
+            Marshal.FreeHGlobal((IntPtr)WorkBuf);
+            // Clearing the pointer keeps a second Dispose from freeing the block twice.
+            WorkBuf = null;
+        }
+    }
+
+    public void Dispose()
+    {
+        this.Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}
