@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using UsbModule;
 using UsbModule.UsbDefinition;
-using DCVisual;
 
 namespace DATACONNECTION
 {

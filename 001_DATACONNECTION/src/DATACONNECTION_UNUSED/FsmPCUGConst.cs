@@ -1,4 +1,4 @@
-using DATACONNECTION.Pcug;
+using static DATACONNECTION.Pcug;
 
 // カタログ上のメモリーマップ
 // 0x00000000-0x00ffffff	ROM   エリア(16MByte)
