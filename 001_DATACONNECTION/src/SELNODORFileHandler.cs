@@ -58,7 +58,7 @@ namespace DATACONNECTION
 
             // The flags are reset on every call, so a file without the header counts as an old
             // file permitted on both boards.
-            TabFormUpgrade.isOldBraladexFile_ = true;
+            TabFormUpgrade.isOldFjuFile_ = true;
             TabFormUpgrade.isPermitNewBord_ = true;
             TabFormUpgrade.isPermitOldBord_ = true;
             // Mサイズ版（65536KB）以下の暗号化ファイルは、昔のデータだと FF FF FF FF FF FF だったのだが、
@@ -70,7 +70,7 @@ namespace DATACONNECTION
                 // These reads sit outside the try, so a buffer too short for them throws to the
                 // caller instead of returning true.
                 offset = 8;
-                TabFormUpgrade.isOldBraladexFile_ = false;
+                TabFormUpgrade.isOldFjuFile_ = false;
 
                 // Low two bits of byte 6: 0 permits neither board, 1 only the old one, 2 only the
                 // new one, 3 leaves both permitted.

@@ -22,6 +22,58 @@ namespace DATACONNECTION
             }
         }
 
+        public static Boolean isStartUpCheckEnabled70S
+        {
+            get
+            {
+                return Settings.Default.isEnableStartUpCheck70S;
+            }
+            set
+            {
+                Settings.Default.isEnableStartUpCheck70S = value;
+                SaveConfiguration();
+            }
+        }
+
+        public static Boolean isStartUpCheckEnabled70R
+        {
+            get
+            {
+                return Settings.Default.isEnableStartUpCheck70R;
+            }
+            set
+            {
+                Settings.Default.isEnableStartUpCheck70R = value;
+                SaveConfiguration();
+            }
+        }
+
+        public static Boolean isStartUpCheckEnabled70Sp
+        {
+            get
+            {
+                return Settings.Default.isEnableStartUpCheck70Sp;
+            }
+            set
+            {
+                Settings.Default.isEnableStartUpCheck70Sp = value;
+                SaveConfiguration();
+            }
+        }
+
+        public static Boolean isStartUpCheckEnabled70Rp
+        {
+            get
+            {
+                return Settings.Default.isEnableStartUpCheck70Rp;
+            }
+            set
+            {
+                Settings.Default.isEnableStartUpCheck70Rp = value;
+                SaveConfiguration();
+            }
+        }
+
         public static String DirectorySetting
         {
             get

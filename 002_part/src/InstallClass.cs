@@ -284,7 +284,7 @@ public static class IniFile
     {
         get
         {
-            return @"C:\Elnozo\6x";
+            return Environment.GetEnvironmentVariable("SystemDrive") + @"\Elnozo\6x";
         }
     }
 
@@ -301,6 +301,16 @@ public static class IniFile
 
     public static StBoolParameter backup_ = new StBoolParameter("Backup", false);
     public static StBoolParameter IgnoreDelete_ = new StBoolParameter("IgnoreDelete", false);
+    public static StStringParameter language = new StStringParameter("Language", "");
+    public static StStringParameter cancelVerPC = new StStringParameter("CancelVerPC", "");
+    public static StStringParameter cancelVer70S = new StStringParameter("CancelVer70S", "");
+    public static StStringParameter cancelVer70R = new StStringParameter("CancelVer70R", "");
+    public static StStringParameter cancelVer70Sp = new StStringParameter("CancelVer70Sp", "");
+    public static StStringParameter cancelVer70Rp = new StStringParameter("CancelVer70Rp", "");
+    public static StBoolParameter NoCheckOnBoot = new StBoolParameter("NoCheckOnBoot", false);
+    public static StStringParameter SelnodorServerName = new StStringParameter("SelnodorServerName", "http://www.elnozo.example");
+    public static StStringParameter locationUpdateInformation = new StStringParameter("LocationUpdateInformation", "/dev/splicers/70Series/Update/UpdateInformation.xml");
+    public static StStringParameter locationDownloader = new StStringParameter("LocationDownloader", "/dev/splicers/common/DataConnection/Downloader.selnodor");
 
     /// <summary>
     /// パス取得関数
