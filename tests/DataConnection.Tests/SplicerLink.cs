@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DATACONNECTION;
@@ -39,6 +40,8 @@ namespace DataConnection.Tests
             Splicer = new Splicer(model);
             Splicer.Start(port);
 
+            // the test's thread is the program's UI thread (BackgroundWorker completes here)
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             FsmUSBComm.AttachUsbFirst += First;
             FsmUSBComm.AttachUsbOnNormalMode += Normal;
             FsmUSBComm.AttachUsbOnPcugMode += Pcug;
@@ -63,6 +66,45 @@ namespace DataConnection.Tests
             }
         }
 
+        /// <summary>Shows a page of the program on the window, as its tab would.</summary>
+        public void Host(TabPage page)
+        {
+            TabControl tabs = new TabControl();
+            tabs.Dock = DockStyle.Fill;
+            tabs.TabPages.Add(page);
+            Window.Size = new System.Drawing.Size(1000, 700);
+            Window.Controls.Add(tabs);
+            Window.Show();
+            hosted_.Add(page);
+        }
+        readonly List<object> hosted_ = new List<object>();
+
+        /// <summary>
+        /// Runs the action, closing the message box it shows; returns the box's text (null: none).
+        /// </summary>
+        public static string MessageShownBy(Action action)
+        {
+            string text = null;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    if (message == null) continue;
+                    text = (string)message.GetValue(form);
+                    form.Close();
+                    timer.Stop();
+                    return;
+                }
+            };
+            timer.Start();
+            action();
+            timer.Dispose();
+            return text;
+        }
+
         public void WaitForEvents(int count)
         {
             Pump(() => Events.Count >= count);
@@ -74,6 +116,17 @@ namespace DataConnection.Tests
             FsmUSBComm.AttachUsbFirst -= First;
             FsmUSBComm.AttachUsbOnNormalMode -= Normal;
             FsmUSBComm.AttachUsbOnPcugMode -= Pcug;
+            // FsmUSBComm lives as long as the process, the pages of a test do not
+            foreach (FieldInfo field in typeof(FsmUSBComm).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                Delegate handlers = field.GetValue(null) as Delegate;
+                if (handlers == null) continue;
+                foreach (Delegate handler in handlers.GetInvocationList())
+                {
+                    if (hosted_.Contains(handler.Target)) handlers = Delegate.Remove(handlers, handler);
+                }
+                field.SetValue(null, handlers);
+            }
             Splicer.Stop();
             Window.Dispose();
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using DATACONNECTION;
 using Xunit;
 
@@ -36,6 +37,23 @@ namespace DataConnection.Tests
                 link.WaitForEvents(2);
                 Assert.Equal(new[] { "First True", "Normal True False" }, link.Events);
                 Assert.Equal("62S", FsmParam.modelName);
+            }
+        }
+
+        [Fact]
+        public void SplicerComingBackInUpgradeModeIsReported()
+        {
+            using (SplicerLink link = new SplicerLink("70S"))
+            {
+                link.WaitForEvents(2);
+                link.Splicer.Replug(true);
+                link.WaitForEvents(4);
+                Assert.Equal(new[] { "Normal False False", "Pcug True" }, link.Events.Skip(2));
+                Assert.True(FsmUSBComm.isUpgradeMode);
+
+                link.Splicer.Stop();
+                link.WaitForEvents(5);
+                Assert.Equal("Pcug False", link.Events[4]);
             }
         }
 
