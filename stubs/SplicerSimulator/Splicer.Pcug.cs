@@ -10,6 +10,8 @@
 //    0x23 model / 0x24 version -> the 16-byte field at 0x7FE000 / 0x7FE010 (text, 00-padded)
 //    0x25 board id  -> 1 byte (ROM 0x1FFFC)
 //    0xFF restart   -> 06, then the splicer comes back in normal mode with the version in its ROM
+//  On ?PCUG the ROM's model ("FSM-70S/R" for 70S/70S+, "FSM-70R" for 70R/70R+), version and board
+//  id fields are set from what the splicer reports in normal mode.
 //  ROM map: sectors of 64 KiB up to 0x7EFFFF, then of 8 KiB; the program area starts at 0x20000.
 //  ?EW|<target>|<i>/<n>|<text>  (normal mode; target GUIDEMESSAGE or BLE) part i of n of the data
 //                            as S-records; the S0 record holds its version. Reply ?EW|<target>=OK
@@ -18,7 +20,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using System.Threading;
 
 namespace SplicerSimulator
 {
@@ -28,8 +29,8 @@ namespace SplicerSimulator
         const uint ADDRESS_OF_BOARD_ID = 0x0001FFFC;
         const uint ADDRESS_OF_MODEL = 0x007FE000;
         const uint ADDRESS_OF_VERSION = 0x007FE010;
-        static readonly byte[] ACK = { 0x06 };
-        static readonly byte[] NAK = { 0x15 };
+        static readonly byte[] PCUG_ACK = { 0x06 };
+        static readonly byte[] PCUG_NAK = { 0x15 };
 
         /// <summary>The ROM of the splicer (kept while it is unplugged or restarted).</summary>
         public byte[] Rom { get; private set; }
@@ -40,13 +41,20 @@ namespace SplicerSimulator
         {
             Rom = new byte[ROM_SIZE];
             for (int i = 0; i < Rom.Length; i++) Rom[i] = 0xFF;
-            Rom[ADDRESS_OF_BOARD_ID] = BOARD_ID_HERE;
-            Encoding.ASCII.GetBytes(Model.StartsWith("70S") ? "FSM-70S/R" : "FSM-70R").CopyTo(Rom, ADDRESS_OF_MODEL);
-            Encoding.ASCII.GetBytes(FIRMWARE_HERE).CopyTo(Rom, ADDRESS_OF_VERSION);
 
-            On("?PCUG", (text, raw) => { ThreadPool.QueueUserWorkItem(_ => Replug(true)); return Text("?PCUG|STATE=OK"); });
+            On("?PCUG", (text, raw) => { WriteInformation(); Replug(true); return Text("?PCUG|STATE=OK"); });
             On("?EW", (text, raw) => Text(ReceiveData(text)));
             pcugHandler = Pcug;
+        }
+
+        // ROM の情報欄 (model, version, board id) = the state the splicer reports in normal mode
+        void WriteInformation()
+        {
+            byte[] information = new byte[32];
+            Encoding.ASCII.GetBytes(modelName.StartsWith("70S") ? "FSM-70S/R" : "FSM-70R").CopyTo(information, 0);
+            Encoding.ASCII.GetBytes(firmwareVersion).CopyTo(information, 16);
+            information.CopyTo(Rom, ADDRESS_OF_MODEL);
+            Rom[ADDRESS_OF_BOARD_ID] = boardVersion;
         }
 
         string ReceiveData(string text)
@@ -63,7 +71,7 @@ namespace SplicerSimulator
             received_.Remove(fields[1]);
             string version = Header(data.ToString());
             if (version == "") return result + "NG";
-            if (fields[1] == "BLE") BLE_HERE = version; else GUIDE_HERE = version;
+            if (fields[1] == "BLE") bleVersion = version; else guideMessageVersion = version;
             return result + "OK";
         }
 
@@ -82,10 +90,10 @@ namespace SplicerSimulator
 
         byte[] Pcug(byte[] packet)
         {
-            if (packet.Length < 8) return NAK;
+            if (packet.Length < 8) return PCUG_NAK;
             uint address = (uint)(packet[1] << 24 | packet[2] << 16 | packet[3] << 8 | packet[4]);
             uint length = (uint)(packet[5] << 16 | packet[6] << 8 | packet[7]);
-            if ((ulong)address + length > ROM_SIZE) return NAK;
+            if ((ulong)address + length > ROM_SIZE) return PCUG_NAK;
             switch (packet[0])
             {
                 case 0x23: return Slice(ADDRESS_OF_MODEL, 16);
@@ -94,21 +102,21 @@ namespace SplicerSimulator
                 case 0x21: return Slice(address, length);
                 case 0x22:
                     for (uint i = 0; i < length; i++) Rom[address + i] = 0xFF;
-                    return ACK;
+                    return PCUG_ACK;
                 case 0x20:
-                    if (packet.Length != 8 + length) return NAK;
+                    if (packet.Length != 8 + length) return PCUG_NAK;
                     for (uint i = 0; i < length; i++) Rom[address + i] &= packet[8 + i];
-                    return ACK;
+                    return PCUG_ACK;
                 case 0x30:
                     uint sum = 0;
                     for (uint i = 0; i < length; i++) sum += Rom[address + i];
                     return new[] { (byte)(sum >> 24), (byte)(sum >> 16), (byte)(sum >> 8), (byte)sum };
                 case 0xFF:
-                    FIRMWARE_HERE = Encoding.ASCII.GetString(Slice(ADDRESS_OF_VERSION, 16)).TrimEnd('\0', ' ');
-                    ThreadPool.QueueUserWorkItem(_ => Replug(false));
-                    return ACK;
+                    firmwareVersion = Encoding.ASCII.GetString(Slice(ADDRESS_OF_VERSION, 16)).TrimEnd('\0', ' ');
+                    Replug(false);
+                    return PCUG_ACK;
                 default:
-                    return NAK;
+                    return PCUG_NAK;
             }
         }
 

@@ -7,8 +7,8 @@
 // the model name and version are 16-byte fields at 0x7FE000 / 0x7FE010. Each data part starts with
 // an S0 record holding its version; an empty part means "not in this package".
 using System;
+using System.Reflection;
 using System.Text;
-using DATACONNECTION;
 
 namespace UpdateServer
 {
@@ -33,8 +33,11 @@ namespace UpdateServer
 
         public static byte[] Pack(byte[] plain, int boards)
         {
-            byte[] shuffled;
-            SELNODORFileHandler.ShuffleEX(SELNODORFileHandler.GZipCompress(plain), out shuffled, true, 3);
+            // the program's SELNODORFileHandler is internal to DataConnection.exe (copied beside)
+            Type handler = Type.GetType("DATACONNECTION.SELNODORFileHandler, DataConnection", true);
+            object[] shuffle = { handler.GetMethod("GZipCompress").Invoke(null, new object[] { plain }), null, true, 3 };
+            handler.GetMethod("ShuffleEX").Invoke(null, shuffle);
+            byte[] shuffled = (byte[])shuffle[1];
             if (boards == NO_HEADER) return shuffled;
             byte[] package = new byte[shuffled.Length + 8];
             new byte[] { 0x46, 0x4A, 0x4B, 0xFF, 0xFF, 0xFF, (byte)boards, 0 }.CopyTo(package, 0);
