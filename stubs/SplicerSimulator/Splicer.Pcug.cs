@@ -1,6 +1,6 @@
 // Stands in for: the splicer's upgrade ("PCUG") mode with its 8 MiB ROM, and the writing of
 // instruction data and BLE module data in normal mode (issue 4). Forms chosen:
-//  ?PCUG                     (normal mode) the splicer drops and comes back in upgrade mode.
+//  ?PCUG -> ?PCUG|STATE=OK    (normal mode) then the splicer drops and comes back in upgrade mode.
 //  PCUG packet (upgrade mode, one frame): 8 bytes  command, address (4, big endian),
 //                            length (3, big endian); a write carries its data after the packet.
 //    0x22 erase     -> 06 (ACK) / 15 (NAK)   the range becomes FF
@@ -13,6 +13,7 @@
 //  On ?PCUG the ROM's model ("FSM-70S/R" for 70S/70S+, "FSM-70R" for 70R/70R+), version and board
 //  id fields are set from what the splicer reports in normal mode.
 //  ROM map: sectors of 64 KiB up to 0x7EFFFF, then of 8 KiB; the program area starts at 0x20000.
+//  The program writes sectors 2-47 and 127-134 (the message area, 48-126, is left alone).
 //  ?EW|<target>|<i>/<n>|<text>  (normal mode; target GUIDEMESSAGE or BLE) part i of n of the data
 //                            as S-records; the S0 record holds its version. Reply ?EW|<target>=OK
 //                            (=NG for a part out of order or data without version). After the
