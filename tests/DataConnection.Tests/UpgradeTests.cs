@@ -29,12 +29,7 @@ namespace DataConnection.Tests
 
         Splicer PlugIn(string model)
         {
-            splicer_ = new Splicer(model);
-            splicer_.Start(ui.splicerPort);
-            ui.WaitFor(() => FsmUSBComm.isAttached && FsmParam.modelName == model.Replace("+", "plus") && ui.Call(() => ui.UpgradeButton.Enabled));
-            ui.messages.Clear();
-            ui.progress.Clear();
-            return splicer_;
+            return splicer_ = ui.PlugIn(model);
         }
 
         public void Dispose()
@@ -122,14 +117,16 @@ namespace DataConnection.Tests
         public readonly Server server = new Server();
         public readonly List<string> messages = new List<string>();
         public readonly List<int> progress = new List<int>();
+        public readonly int serverPort = FreePort();
         public string fileToOpen;
+        /// <summary>False: a question (OK / Cancel) is answered with Cancel.</summary>
+        public bool answerOk = true;
         Form host_;
         public TabFormUpgrade tab;
 
         UpdateTab()
         {
             TestEnvironment.Init();
-            int serverPort = FreePort();
             server.Start(serverPort);
             Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", splicerPort.ToString());
             FileIO.CreateDirectory();
@@ -163,11 +160,27 @@ namespace DataConnection.Tests
             ready.WaitOne();
         }
 
+        public Splicer PlugIn(string model)
+        {
+            Splicer splicer = new Splicer(model);
+            splicer.Start(splicerPort);
+            WaitFor(() => FsmUSBComm.isAttached && FsmParam.modelName == model.Replace("+", "plus") && Call(() => UpgradeButton.Enabled));
+            messages.Clear();
+            progress.Clear();
+            return splicer;
+        }
+
+        /// <summary>A control of the tab, by its field name.</summary>
+        public T Control<T>(string name)
+        {
+            return (T)typeof(TabFormUpgrade).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab);
+        }
+
         public Button FromFileButton { get { return FindButton(FsmText.BUTTON_UPGRADE_FROM_FILE); } }
         public Button DownloadButton { get { return FindButton(FsmText.BUTTON_DOWNLOAD_AND_UPGRADE); } }
         public Button UpgradeButton { get { return FromFileButton; } }
 
-        Button FindButton(string text)
+        public Button FindButton(string text)
         {
             return Call(() => Find(tab.mainPanel, text));
         }
@@ -210,7 +223,7 @@ namespace DataConnection.Tests
                 if (form.GetType().Name == "MessageBoxForm")
                 {
                     messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
-                    Press(form, "OK");
+                    if (answerOk || !Press(form, "Cancel")) Press(form, "OK");
                 }
                 else if (form.GetType().Name == "DialogForm")
                 {
@@ -223,12 +236,17 @@ namespace DataConnection.Tests
             }
         }
 
-        static void Press(Form form, string text)
+        static bool Press(Form form, string text)
         {
             foreach (Control control in new ArrayList(form.Controls))
             {
-                if (control is Button && control.Text == text) ((Button)control).PerformClick();
+                if (control is Button && control.Text == text)
+                {
+                    ((Button)control).PerformClick();
+                    return true;
+                }
             }
+            return false;
         }
 
         static int FreePort()
