@@ -3,6 +3,8 @@
 //   .../UpdateInformation.xml     the update information (namespace "elnozo"), one <Update> per
 //                                 firmware model (Splicer70S, Splicer70R, Splicer70S+, Splicer70R+)
 //   <directory><file-name>        the firmware package it names (FirmwarePackage.cs)
+//   with --pc VERSION also an <Update model="DataConnection"> for the PC software (its package is
+//   AutoUpdate.exe's business, not served here)
 // Any query string (the program adds one against caches) is ignored. The program finds it through
 // IniFile.SelnodorServerName = http://127.0.0.1:<port>.
 using System;
@@ -21,6 +23,7 @@ namespace UpdateServer
         public string FirmwareVersion = "01.31";
         public string GuideVersion = "";
         public string BleVersion = "";
+        public string PcVersion = "";
         public bool IsAsic = true;
         public int Boards = FirmwarePackage.BOTH_BOARDS;
 
@@ -81,10 +84,15 @@ namespace UpdateServer
                 xml.AppendFormat("    <versionGuide>{0}</versionGuide>\n    <versionBLE>{1}</versionBLE>\n", GuideVersion, BleVersion);
                 xml.Append("  </Update>\n");
             }
+            if (PcVersion != "")
+            {
+                xml.AppendFormat("  <Update model=\"DataConnection\" date=\"{0:yyyy/MM/dd}\">\n    <version>{1}</version>\n", DateTime.Today, PcVersion);
+                xml.AppendFormat("    <directory>/dev/splicers/common/DataConnection/</directory>\n    <file-name>DataConnection_{0}.selnodor</file-name>\n  </Update>\n", PcVersion);
+            }
             return xml.Append("</UpdateInformation>\n").ToString();
         }
 
-        // mono UpdateServer.exe [--firmware 01.31] [--guide 1.10] [--ble 2.02] [--fpga]
+        // mono UpdateServer.exe [--firmware 01.31] [--guide 1.10] [--ble 2.02] [--fpga] [--pc 1.0.0.1]
         static void Main(string[] args)
         {
             Server server = new Server();
@@ -94,6 +102,7 @@ namespace UpdateServer
                 else if (args[i] == "--guide") server.GuideVersion = args[++i];
                 else if (args[i] == "--ble") server.BleVersion = args[++i];
                 else if (args[i] == "--fpga") server.IsAsic = false;
+                else if (args[i] == "--pc") server.PcVersion = args[++i];
             }
             string port = Environment.GetEnvironmentVariable(PORT_VARIABLE) ?? "50080";
             server.Start(int.Parse(port));
