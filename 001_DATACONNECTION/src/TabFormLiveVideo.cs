@@ -36,6 +36,7 @@ namespace DATACONNECTION
             {
                 components.Dispose();
             }
+            FsmUSBComm.AttachUsbOnNormalMode -= new DelUsbAttachforTab(UsbAttach);
             base.Dispose(disposing);
         }
 
