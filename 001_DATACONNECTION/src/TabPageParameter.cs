@@ -185,22 +185,25 @@ namespace DATACONNECTION
         // ファイルの選択（フォルダは前回のものを使い、覚えておく）
         private string SelectFile(FileDialog dialog, string title, string filter)
         {
-            dialog.Title = title;
-            dialog.Filter = filter;
-            dialog.InitialDirectory = isMemory_ ? SavedConfiguration.DirectoryMemory : SavedConfiguration.DirectorySetting;
-            if (dialog.ShowDialog() != DialogResult.OK)
+            using (dialog)
             {
-                return null;
+                dialog.Title = title;
+                dialog.Filter = filter;
+                dialog.InitialDirectory = isMemory_ ? SavedConfiguration.DirectoryMemory : SavedConfiguration.DirectorySetting;
+                if (dialog.ShowDialog() != DialogResult.OK)
+                {
+                    return null;
+                }
+                if (isMemory_)
+                {
+                    SavedConfiguration.DirectoryMemory = Path.GetDirectoryName(dialog.FileName);
+                }
+                else
+                {
+                    SavedConfiguration.DirectorySetting = Path.GetDirectoryName(dialog.FileName);
+                }
+                return dialog.FileName;
             }
-            if (isMemory_)
-            {
-                SavedConfiguration.DirectoryMemory = Path.GetDirectoryName(dialog.FileName);
-            }
-            else
-            {
-                SavedConfiguration.DirectorySetting = Path.GetDirectoryName(dialog.FileName);
-            }
-            return dialog.FileName;
         }
 
         #endregion
