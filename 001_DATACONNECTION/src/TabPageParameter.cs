@@ -52,8 +52,10 @@ namespace DATACONNECTION
         public DelEndProgress progressEnd = null;
 
         //イベント（転送の終了時、引数は成功）
-        public event TabPageCameraImage.CompleatedThread DownloadCompleated;
-        public event TabPageCameraImage.CompleatedThread UploadCompleated;
+        public delegate void CompleatedThread(bool flag);
+
+        public event CompleatedThread DownloadCompleated;
+        public event CompleatedThread UploadCompleated;
 
         internal ButtonPanel buttonPanel { get { return buttonPanel_; } }
 
@@ -378,7 +380,7 @@ namespace DATACONNECTION
             {
                 FsmText.ShowInformationMessage(FsmText.MESSAGE_MEMORY_NONE, "Data Connection");
             }
-            TabPageCameraImage.CompleatedThread compleated = isUploading_ ? UploadCompleated : DownloadCompleated;
+            CompleatedThread compleated = isUploading_ ? UploadCompleated : DownloadCompleated;
             if (compleated != null)
             {
                 compleated(!failed);
