@@ -74,7 +74,7 @@ namespace DataConnection.Tests
                 Assert.Equal("-10", splice[1].definition.GetInitial("MM50"));
                 Assert.Equal("OFF", splice[4].definition.GetInitial("NZ"));
                 Assert.Equal("2000", splice[2].definition.GetInitial("SM"));
-                Assert.Equal("20", FsmParam.GetParameterTable("70S", "HEAT")[1].definition.GetInitial("40mm"));
+                Assert.Equal("20", FsmParam.GetParameterTable("70S", "HEAT")[1].definition.GetInitial("40MM"));
             }
         }
     }
