@@ -84,7 +84,7 @@ namespace DATACONNECTION
             // ボタンが見えなければリターン
 
             int j = 0;
-            // Buttons are placed right to left, and j advances only for visible ones. With Width
+            // Buttons are placed right to left, and j advances only for unmasked ones. With Width
             // 600 and buttonWidth 100, the first visible button sits at x = 600-104+1 = 497 and
             // the next at 393.
             for (int i = buttons_.Length - 1; i >= 0; i--)
@@ -97,7 +97,7 @@ namespace DATACONNECTION
                 // ボタンのコントロール座標の設定
                 //   右から順番に、（ボタン(巾+余白４)＊ガメ）＋１の位置に配置
 
-                if (buttons_[i].Visible == true)
+                if (mask_[i] == true)
                 {
                     j = j + 1;
                 }

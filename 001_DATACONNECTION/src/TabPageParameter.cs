@@ -564,6 +564,7 @@ namespace DATACONNECTION
                 column.Width = CellWidth;
             }
             grid_.Columns[0].Frozen = true;
+            grid_.Columns[0].ReadOnly = true;
             grid_.Columns[0].Width = isMemory_ ? DCVisual.GridCell.CELL_WIDTH : DCVisual.GridCell.CELL_WIDTH_OTHER;
             grid_.Columns[0].HeaderText = isMemory_ ? FsmText.MESSAGE_MEMORY_NO : "";
             grid_.Columns[0].DefaultCellStyle.BackColor = DCVisual.GridCell.COLOR_BACK_TITLE;
@@ -601,6 +602,8 @@ namespace DATACONNECTION
             {
                 ParameterDefinition definition = table_[p].definition;
                 DataGridViewCell cell = isMemory_ ? grid_[p + 1, mode] : grid_[mode + 1, p];
+                // 文字列だけをセルで編集する（その他はダイアログ／一覧）
+                cell.ReadOnly = true;
                 if (isMemory_)
                 {
                     FiberData fiber = GetFiberData(mode, p);
@@ -619,6 +622,7 @@ namespace DATACONNECTION
                     cell.Value = isVisible ? definition.ReplaceCommandToText(values_[mode][p], modeName, FsmParam.locale) : "";
                     cell.Style.BackColor = isEditable ? DCVisual.GridCell.COLOR_BACK_ENABLE : DCVisual.GridCell.COLOR_BACK_DISABLE;
                     cell.Style.ForeColor = isEditable ? DCVisual.GridCell.COLOR_FORE_ENABLE : DCVisual.GridCell.COLOR_FORE_DISABLE;
+                    cell.ReadOnly = !isEditable || definition.type != ParameterDefinition.EnParamType.TYPE_STRING;
                 }
             }
         }

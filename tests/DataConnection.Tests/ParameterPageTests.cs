@@ -143,6 +143,8 @@ namespace DataConnection.Tests
                 Transfer(link, page, 1);
                 // rows: System (caption), Buzzer, Owner, Power Save, Maintenance Date
                 Assert.Equal(new[] { "", "ON", "ELNOZO", "10", "2024.04.01" }, Mode1(page));
+                // only the text is edited in its cell (a double-click must not start an editor over the others)
+                Assert.Equal(new[] { true, true, false, true, true }, Grid(page).Rows.Cast<DataGridViewRow>().Select(row => row.Cells[1].ReadOnly));
 
                 // a number through the slider, which keeps to the increment of 5 (23 -> 25)
                 Answering(() => page.EditCell(0, 3), form =>
