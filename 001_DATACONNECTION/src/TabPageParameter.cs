@@ -435,17 +435,18 @@ namespace DATACONNECTION
         /// </summary>
         internal bool OpenFile(string fileName)
         {
-            string modelName;
+            string modelName, firmVersion, serialNum;
             ParameterCollection table;
             string[][] values;
-            XmlElement root;
             progressStart(0, 100, FsmText.STATUS_LOADING);
             try
             {
                 XmlDocument document = new XmlDocument();
                 document.Load(fileName);
-                root = document.DocumentElement;
+                XmlElement root = document.DocumentElement;
                 modelName = root[XMLTag.TAG_MODEL_NAME].InnerText;
+                firmVersion = root[XMLTag.TAG_FIRM_VERSION].InnerText;
+                serialNum = root[XMLTag.TAG_SERIAL_NUMBER].InnerText;
                 table = FsmParam.GetParameterTable(modelName, identifier_);
 
                 XmlElement group = null;
@@ -481,7 +482,7 @@ namespace DATACONNECTION
                 FsmText.ShowErrorMessage(FsmText.ERROR_DIFFERENT_MODEL, "Data Connection");
                 return true;
             }
-            SetData(table, values, modelName, root[XMLTag.TAG_FIRM_VERSION].InnerText, root[XMLTag.TAG_SERIAL_NUMBER].InnerText);
+            SetData(table, values, modelName, firmVersion, serialNum);
             return false;
         }
 
