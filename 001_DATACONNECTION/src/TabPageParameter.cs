@@ -92,9 +92,8 @@ namespace DATACONNECTION
             grid_.RowTemplate.Height = DCVisual.GridCell.CELL_HEIGHT;
             if (isMemory_)
             {
-                // 多心の記録は心線ごとに1行
+                // 多心の記録は心線ごとに1行（ShowMode で行の高さを合わせる）
                 grid_.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
-                grid_.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
             }
             grid_.CellDoubleClick += new DataGridViewCellEventHandler(grid_CellDoubleClick);
             grid_.CellEndEdit += new DataGridViewCellEventHandler(grid_CellEndEdit);
@@ -599,6 +598,7 @@ namespace DATACONNECTION
         private void ShowMode(int mode)
         {
             string modeName = ModeName(mode);
+            int lines = 1;
             for (int p = 0; p < table_.Count; p++)
             {
                 ParameterDefinition definition = table_[p].definition;
@@ -608,7 +608,9 @@ namespace DATACONNECTION
                 if (isMemory_)
                 {
                     FiberData fiber = GetFiberData(mode, p);
-                    cell.Value = string.Join(Environment.NewLine, (fiber.ErrCount > 0) ? fiber.Err : fiber.Data);
+                    string[] shown = (fiber.ErrCount > 0) ? fiber.Err : fiber.Data;
+                    cell.Value = string.Join(Environment.NewLine, shown);
+                    lines = Math.Max(lines, shown.Length);
                     cell.Style.BackColor = (mode % 2 == 0) ? DCVisual.GridCell.COLOR_BACK_MEM_ODD : DCVisual.GridCell.COLOR_BACK_MEM_EVEN;
                     cell.Style.ForeColor = (fiber.ErrCount > 0) ? DCVisual.GridCell.COLOR_FORE_MEM_ERR : DCVisual.GridCell.COLOR_FORE_ENABLE;
                 }
@@ -625,6 +627,10 @@ namespace DATACONNECTION
                     cell.Style.ForeColor = isEditable ? DCVisual.GridCell.COLOR_FORE_ENABLE : DCVisual.GridCell.COLOR_FORE_DISABLE;
                     cell.ReadOnly = !isEditable || definition.type != ParameterDefinition.EnParamType.TYPE_STRING;
                 }
+            }
+            if (isMemory_)
+            {
+                grid_.Rows[mode].Height = lines * DCVisual.GridCell.CELL_HEIGHT;
             }
         }
 
