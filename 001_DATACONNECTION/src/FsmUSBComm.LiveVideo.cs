@@ -47,7 +47,8 @@ namespace DATACONNECTION
                 }
                 finally
                 {
-                    RaiseOnUIThread(() => { liveVideo_ = null; terminated(); });
+                    liveVideo_ = null;
+                    RaiseOnUIThread(() => terminated());
                 }
             };
             liveVideo_ = worker;
