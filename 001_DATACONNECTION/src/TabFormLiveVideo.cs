@@ -315,18 +315,20 @@ namespace DATACONNECTION
 
         private void panelMain_Resize(object sender, EventArgs e)
         {
+            // 4:3 のまま、ボタンと注意書きが収まる大きさに
+            int height = Math.Max(0, Math.Min(VIDEO_SIZE.Height, pnlMain.Height - GAP * 4 - 34 - 24));
             pbxVideo.Location = new Point(GAP, GAP);
-            pbxVideo.Size = VIDEO_SIZE;
+            pbxVideo.Size = new Size(height * VIDEO_SIZE.Width / VIDEO_SIZE.Height, height);
 
             btnVideo.Size = new Size(180, 34);
             btnVideo.Location = new Point(pbxVideo.Left, pbxVideo.Bottom + GAP);
             cbxRotate.Size = new Size(120, 34);
             cbxRotate.Location = new Point(btnVideo.Right + GAP * 2, btnVideo.Top);
-            lblCaution.Size = new Size(pbxVideo.Width, 24);
+            lblCaution.Size = new Size(VIDEO_SIZE.Width, 24);
             lblCaution.Location = new Point(pbxVideo.Left, btnVideo.Bottom + GAP);
 
             // キーパネル: 見出しの下に 3 列 4 行
-            pnlSheetKey.Location = new Point(pbxVideo.Right + GAP * 2, pbxVideo.Top);
+            pnlSheetKey.Location = new Point(GAP + VIDEO_SIZE.Width + GAP * 2, pbxVideo.Top);
             pnlSheetKey.Size = new Size(KEY_SIZE.Width * 3 + GAP * 4 + 4, CAPTION_HEIGHT + KEY_SIZE.Height * 4 + GAP * 5 + 4);
             lblSheetKey.Location = new Point(0, 0);
             lblSheetKey.Size = new Size(pnlSheetKey.Width - 4, CAPTION_HEIGHT);
