@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using DATACONNECTION;
@@ -31,6 +30,7 @@ namespace DataConnection.Tests
             using (SettingTab tab = new SettingTab("70S"))
             {
                 tab.ClickAndWait(tab.Form.mainPanel, FsmText.BUTTON_DOWNLOAD_ALL);
+                string[] before = tab.ShownValues();
                 string file = TempFile();
                 tab.Form.SaveAll(file);
 
@@ -43,7 +43,7 @@ namespace DataConnection.Tests
                 Assert.Equal("ACME", tab.Link.Splicer.settings["UTY"]["OWNER"]);
 
                 Assert.False(tab.Form.OpenAll(file));
-                Assert.Equal(new[] { "2000", "30", "~~~~~~~~" }, tab.ShownValues());
+                Assert.Equal(before, tab.ShownValues());
 
                 tab.ClickAndWait(tab.Form.mainPanel, FsmText.BUTTON_DOWNLOAD_ALL);
                 Assert.Equal(new[] { "2100", "45", "ACME" }, tab.ShownValues());
@@ -70,7 +70,7 @@ namespace DataConnection.Tests
                 splicer.lensCompensation = new byte[5128];
                 Assert.False(((TabPageConfigCode)page).OpenFile(file));
                 tab.ClickAndWait(page, FsmText.BUTTON_UPLOAD);
-                Assert.True(splicer.isConfigUnlocked);
+                Assert.Equal(original, new[] { splicer.secretCode, splicer.fluidCode, splicer.lensCompensation });
                 tab.ClickAndWait(page, FsmText.BUTTON_DOWNLOAD);
                 Assert.Equal(original, new[] { FsmParam.SecretBytBuf, FsmParam.FluidBytBuf, FsmParam.LensCompData });
                 Assert.Empty(tab.Messages);
@@ -139,7 +139,7 @@ namespace DataConnection.Tests
                 page.SaveFile(file);
 
                 tab.Link.Splicer.Stop();
-                tab.Link.Pump(() => !FsmUSBComm.isAttached);
+                tab.Link.WaitForEvents(3);
                 Assert.False(FsmParam.IsConfigLoaded()); // unplugging forgets the codes
                 Assert.False(page.OpenFile(file));
 
@@ -149,7 +149,7 @@ namespace DataConnection.Tests
                 other.Start(int.Parse(Environment.GetEnvironmentVariable("FSM_SPLICER_PORT")));
                 try
                 {
-                    tab.Link.Pump(() => tab.Link.Events.Count == 5);
+                    tab.Link.WaitForEvents(5);
                     tab.ClickAndWait(page, FsmText.BUTTON_UPLOAD);
                     Assert.Equal(new[] { FsmText.ERROR_SERIAL_OR_MODEL }, tab.Messages);
                     Assert.Same(secret, other.secretCode);
@@ -172,12 +172,10 @@ namespace DataConnection.Tests
             public readonly TabFormParameter Form;
             public readonly List<string> Messages = new List<string>();
             readonly System.Windows.Forms.Timer timer_ = new System.Windows.Forms.Timer { Interval = 100 };
-            readonly SynchronizationContext context_ = SynchronizationContext.Current;
 
             public SettingTab(string model)
             {
                 Link = new SplicerLink(model);
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 Form = new TabFormParameter();
                 Form.WindowState = FormWindowState.Minimized;
                 Form.Show();
@@ -290,9 +288,20 @@ namespace DataConnection.Tests
             public void Dispose()
             {
                 timer_.Dispose();
+                // FsmUSBComm lives as long as the process, the form of a test does not
+                foreach (FieldInfo field in typeof(FsmUSBComm).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                {
+                    Delegate handlers = field.GetValue(null) as Delegate;
+                    if (handlers == null) continue;
+                    foreach (Delegate handler in handlers.GetInvocationList())
+                    {
+                        Control target = handler.Target as Control;
+                        if (target == Form || Form.mainPanel.Contains(target)) handlers = Delegate.Remove(handlers, handler);
+                    }
+                    field.SetValue(null, handlers);
+                }
                 Link.Dispose();
                 Form.Dispose();
-                SynchronizationContext.SetSynchronizationContext(context_);
             }
         }
     }
