@@ -97,7 +97,7 @@ namespace DATACONNECTION
                 // ボタンのコントロール座標の設定
                 //   右から順番に、（ボタン(巾+余白４)＊ガメ）＋１の位置に配置
 
-                if (buttons_[i].Visible == true)
+                if (mask_[i] == true)
                 {
                     j = j + 1;
                 }

@@ -17,7 +17,6 @@ namespace DATACONNECTION
         private const string FILTER_FILE = "XML (*.xml)|*.xml";
         private const string FILTER_EXCEL = "Excel (*.xls)|*.xls";
         private const int BUTTON_WIDTH = 180;
-        private const int BUTTON_PANEL_HEIGHT = 28;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Panel pnlMain;
@@ -157,13 +156,13 @@ namespace DATACONNECTION
             TabWindow.SizeMode = TabSizeMode.Fixed;
             pnlMain.Controls.Add(this.TabWindow);
 
-            //3つのモードの共通ボタン（ラベルは「全設定」、Excelはそのまま）
+            //3つのモードの共通ボタン（ラベルは「全設定」、Excelはそのまま）。表示中のモードのページに置く。
             buttonPanel_ = new ButtonPanel(new bool[] { true, true, true, true, true });
             buttonPanel_.buttonWidth = BUTTON_WIDTH;
+            buttonPanel_.Dock = DockStyle.Fill;
             buttonPanel_.ChangeLabel(new string[] { FsmText.BUTTON_UPLOAD_ALL, FsmText.BUTTON_DOWNLOAD_ALL, FsmText.BUTTON_OPEN_ALL, FsmText.BUTTON_SAVE_ALL, null });
             buttonPanel_.AddEventHandler(new EventHandler[] { btnUploadAll_Click, btnDownloadAll_Click, btnOpenAll_Click, btnSaveAll_Click, btnExcel_Click });
             buttonPanel_.HandleCreated += delegate { RenewButtons(); };
-            pnlMain.Controls.Add(buttonPanel_);
             isDataReady_ = new bool[3];
 
             //イベントの登録
@@ -191,8 +190,11 @@ namespace DATACONNECTION
         //パラメータ表示
         private void CreateLinkForFormParameters(TabPageParameter frm, int index)
         {
-            //ボタンは3ページ共通のものを使う
-            frm.buttonPanel.Visible = false;
+            //ボタンは3ページ共通のものを使う（ページのボタンの帯に置き、ページ自身のボタンは隠す）
+            foreach (Button button in frm.buttonPanel.buttons_)
+            {
+                button.Visible = false;
+            }
 
             //> 処理の進行状況をバーに反映させるためのイベント
             frm.progressStart += new DelStartProgress(ProgressBarStart);
@@ -220,6 +222,7 @@ namespace DATACONNECTION
                 TabWindow.TabPages.Add(pages_[i]);
                 CreateLinkForFormParameters(pages_[i], i);
             }
+            pages_[0].buttonPanel.Controls.Add(buttonPanel_);
 
             //--------------------
             //コンフィグコード（代理店のみ）
@@ -264,10 +267,13 @@ namespace DATACONNECTION
             }
         }
 
-        //共通ボタンはモードのページでだけ見せる
+        //共通ボタンは表示中のモードのページへ移す
         void TabWindow_SelectedIndexChanged(object sender, EventArgs e)
         {
-            buttonPanel_.Visible = TabWindow.SelectedTab is TabPageParameter;
+            if (TabWindow.SelectedTab is TabPageParameter)
+            {
+                ((TabPageParameter)TabWindow.SelectedTab).buttonPanel.Controls.Add(buttonPanel_);
+            }
         }
 
         void btnDownloadAll_Click(object sender, EventArgs e)
@@ -412,9 +418,7 @@ namespace DATACONNECTION
 
         private void panelMain_Resize(object sender, EventArgs e)
         {
-            buttonPanel_.Location = new Point(0, 0);
-            buttonPanel_.Size = new Size(pnlMain.Width, BUTTON_PANEL_HEIGHT);
-            TabWindow.Location = new Point(0, BUTTON_PANEL_HEIGHT);
+            TabWindow.Location = new Point(0, 28);
             TabWindow.Size = pnlMain.Size + new Size(0, -50);
             TabWindow.ItemSize = new Size(200, 28);
         }
