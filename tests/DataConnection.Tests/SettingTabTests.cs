@@ -295,8 +295,9 @@ namespace DataConnection.Tests
                     if (handlers == null) continue;
                     foreach (Delegate handler in handlers.GetInvocationList())
                     {
+                        // the configuration page is in the form only for a distributor
                         Control target = handler.Target as Control;
-                        if (target == Form || Form.mainPanel.Contains(target)) handlers = Delegate.Remove(handlers, handler);
+                        if (target == Form || target is TabPageConfigCode || Form.mainPanel.Contains(target)) handlers = Delegate.Remove(handlers, handler);
                     }
                     field.SetValue(null, handlers);
                 }
