@@ -92,9 +92,8 @@ namespace DATACONNECTION
             grid_.RowTemplate.Height = DCVisual.GridCell.CELL_HEIGHT;
             if (isMemory_)
             {
-                // 多心の記録は心線ごとに1行
+                // 多心の記録は心線ごとに1行（ShowMode で行の高さを合わせる）
                 grid_.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
-                grid_.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
             }
             grid_.CellDoubleClick += new DataGridViewCellEventHandler(grid_CellDoubleClick);
             grid_.CellEndEdit += new DataGridViewCellEventHandler(grid_CellEndEdit);
@@ -435,17 +434,18 @@ namespace DATACONNECTION
         /// </summary>
         internal bool OpenFile(string fileName)
         {
-            string modelName;
+            string modelName, firmVersion, serialNum;
             ParameterCollection table;
             string[][] values;
-            XmlElement root;
             progressStart(0, 100, FsmText.STATUS_LOADING);
             try
             {
                 XmlDocument document = new XmlDocument();
                 document.Load(fileName);
-                root = document.DocumentElement;
+                XmlElement root = document.DocumentElement;
                 modelName = root[XMLTag.TAG_MODEL_NAME].InnerText;
+                firmVersion = root[XMLTag.TAG_FIRM_VERSION].InnerText;
+                serialNum = root[XMLTag.TAG_SERIAL_NUMBER].InnerText;
                 table = FsmParam.GetParameterTable(modelName, identifier_);
 
                 XmlElement group = null;
@@ -481,7 +481,7 @@ namespace DATACONNECTION
                 FsmText.ShowErrorMessage(FsmText.ERROR_DIFFERENT_MODEL, "Data Connection");
                 return true;
             }
-            SetData(table, values, modelName, root[XMLTag.TAG_FIRM_VERSION].InnerText, root[XMLTag.TAG_SERIAL_NUMBER].InnerText);
+            SetData(table, values, modelName, firmVersion, serialNum);
             return false;
         }
 
@@ -564,6 +564,7 @@ namespace DATACONNECTION
                 column.Width = CellWidth;
             }
             grid_.Columns[0].Frozen = true;
+            grid_.Columns[0].ReadOnly = true;
             grid_.Columns[0].Width = isMemory_ ? DCVisual.GridCell.CELL_WIDTH : DCVisual.GridCell.CELL_WIDTH_OTHER;
             grid_.Columns[0].HeaderText = isMemory_ ? FsmText.MESSAGE_MEMORY_NO : "";
             grid_.Columns[0].DefaultCellStyle.BackColor = DCVisual.GridCell.COLOR_BACK_TITLE;
@@ -597,14 +598,19 @@ namespace DATACONNECTION
         private void ShowMode(int mode)
         {
             string modeName = ModeName(mode);
+            int lines = 1;
             for (int p = 0; p < table_.Count; p++)
             {
                 ParameterDefinition definition = table_[p].definition;
                 DataGridViewCell cell = isMemory_ ? grid_[p + 1, mode] : grid_[mode + 1, p];
+                // 文字列だけをセルで編集する（その他はダイアログ／一覧）
+                cell.ReadOnly = true;
                 if (isMemory_)
                 {
                     FiberData fiber = GetFiberData(mode, p);
-                    cell.Value = string.Join(Environment.NewLine, (fiber.ErrCount > 0) ? fiber.Err : fiber.Data);
+                    string[] shown = (fiber.ErrCount > 0) ? fiber.Err : fiber.Data;
+                    cell.Value = string.Join(Environment.NewLine, shown);
+                    lines = Math.Max(lines, shown.Length);
                     cell.Style.BackColor = (mode % 2 == 0) ? DCVisual.GridCell.COLOR_BACK_MEM_ODD : DCVisual.GridCell.COLOR_BACK_MEM_EVEN;
                     cell.Style.ForeColor = (fiber.ErrCount > 0) ? DCVisual.GridCell.COLOR_FORE_MEM_ERR : DCVisual.GridCell.COLOR_FORE_ENABLE;
                 }
@@ -619,7 +625,12 @@ namespace DATACONNECTION
                     cell.Value = isVisible ? definition.ReplaceCommandToText(values_[mode][p], modeName, FsmParam.locale) : "";
                     cell.Style.BackColor = isEditable ? DCVisual.GridCell.COLOR_BACK_ENABLE : DCVisual.GridCell.COLOR_BACK_DISABLE;
                     cell.Style.ForeColor = isEditable ? DCVisual.GridCell.COLOR_FORE_ENABLE : DCVisual.GridCell.COLOR_FORE_DISABLE;
+                    cell.ReadOnly = !isEditable || definition.type != ParameterDefinition.EnParamType.TYPE_STRING;
                 }
+            }
+            if (isMemory_)
+            {
+                grid_.Rows[mode].Height = lines * DCVisual.GridCell.CELL_HEIGHT;
             }
         }
 
