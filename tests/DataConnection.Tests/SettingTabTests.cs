@@ -34,20 +34,20 @@ namespace DataConnection.Tests
                 string file = TempFile();
                 tab.Form.SaveAll(file);
 
-                tab.Edit(FsmText.TAB_CAPTION_SPLICE_MODE, "Arc Time", "2100");
-                tab.Edit(FsmText.TAB_CAPTION_HEAT_MODE, "Heat Time", "45");
+                tab.Edit(FsmText.TAB_CAPTION_SPLICE_MODE, "Auto Start", "OFF");
+                tab.Edit(FsmText.TAB_CAPTION_HEAT_MODE, "Sleeve Type", "40mm");
                 tab.Edit(FsmText.TAB_CAPTION_UTILITY, "Owner", "ACME");
                 tab.ClickAndWait(tab.Form.mainPanel, FsmText.BUTTON_UPLOAD_ALL);
-                Assert.Equal("2100", tab.Link.Splicer.settings["SPL-1"]["ARCTIME"]);
-                Assert.Equal("45", tab.Link.Splicer.settings["HEAT-1"]["HEATTIME"]);
+                Assert.Equal("OFF", tab.Link.Splicer.settings["SPL-1"]["AUTOSTART"]);
+                Assert.Equal("40MM", tab.Link.Splicer.settings["HEAT-1"]["SLEEVETYPE"]);
                 Assert.Equal("ACME", tab.Link.Splicer.settings["UTY"]["OWNER"]);
 
                 Assert.False(tab.Form.OpenAll(file));
                 Assert.Equal(before, tab.ShownValues());
 
                 tab.ClickAndWait(tab.Form.mainPanel, FsmText.BUTTON_DOWNLOAD_ALL);
-                Assert.Equal(new[] { "2100", "45", "ACME" }, tab.ShownValues());
-                Assert.Empty(tab.Messages);
+                Assert.Equal(new[] { "OFF", "40mm", "ACME" }, tab.ShownValues());
+                Assert.Equal(new[] { FsmText.MESSAGE_RESET_ALL_PARAMETER, FsmText.MESSAGE_OVERWRITE_SPLICER_SETTINGS }, tab.Messages);
             }
         }
 
@@ -73,11 +73,10 @@ namespace DataConnection.Tests
                 Assert.Equal(original, new[] { splicer.secretCode, splicer.fluidCode, splicer.lensCompensation });
                 tab.ClickAndWait(page, FsmText.BUTTON_DOWNLOAD);
                 Assert.Equal(original, new[] { FsmParam.SecretBytBuf, FsmParam.FluidBytBuf, FsmParam.LensCompData });
-                Assert.Empty(tab.Messages);
 
                 File.WriteAllText(file, File.ReadAllText(file).Replace(">10001<", ">10002<"));
                 Assert.True(((TabPageConfigCode)page).OpenFile(file));
-                Assert.Equal(new[] { FsmText.ERROR_SERIAL_OR_MODEL }, tab.Messages);
+                Assert.Equal(new[] { FsmText.MESSAGE_OVERWRITE_SPLICER_SETTINGS, FsmText.ERROR_SERIAL_OR_MODEL }, tab.Messages);
             }
         }
 
@@ -151,7 +150,7 @@ namespace DataConnection.Tests
                 {
                     tab.Link.WaitForEvents(5);
                     tab.ClickAndWait(page, FsmText.BUTTON_UPLOAD);
-                    Assert.Equal(new[] { FsmText.ERROR_SERIAL_OR_MODEL }, tab.Messages);
+                    Assert.Equal(new[] { FsmText.MESSAGE_OVERWRITE_SPLICER_SETTINGS, FsmText.ERROR_SERIAL_OR_MODEL }, tab.Messages);
                     Assert.Same(secret, other.secretCode);
                 }
                 finally
@@ -251,23 +250,35 @@ namespace DataConnection.Tests
                 throw new ArgumentException(name);
             }
 
-            /// <summary>Types a value into the first mode's cell, as the page's cell editing does.</summary>
+            /// <summary>
+            /// Changes the first mode's value as a double-click does: a text in its cell, a list
+            /// value from the page's menu.
+            /// </summary>
             public void Edit(string caption, string name, string text)
             {
-                DataGridView grid = Grid(Select(caption));
-                grid.CurrentCell = grid[1, Row(grid, name)];
-                grid.BeginEdit(true);
-                grid.EditingControl.Text = text;
-                grid.EndEdit();
+                TabPageParameter page = (TabPageParameter)Select(caption);
+                DataGridView grid = Grid(page);
+                page.EditCell(0, Row(grid, name));
+                if (grid.IsCurrentCellInEditMode)
+                {
+                    grid.EditingControl.Text = text;
+                    grid.EndEdit();
+                    return;
+                }
+                ContextMenuStrip list = (ContextMenuStrip)typeof(TabPageParameter).GetField("cmsList_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+                foreach (ToolStripItem item in list.Items)
+                {
+                    if (item.Text == text) item.PerformClick();
+                }
             }
 
-            /// <summary>Arc time, heat time and owner of the first modes as shown.</summary>
+            /// <summary>Auto start, sleeve type and owner of the first modes as shown.</summary>
             public string[] ShownValues()
             {
                 DataGridView spl = Grid(Find(FsmText.TAB_CAPTION_SPLICE_MODE));
                 DataGridView heat = Grid(Find(FsmText.TAB_CAPTION_HEAT_MODE));
                 DataGridView uty = Grid(Find(FsmText.TAB_CAPTION_UTILITY));
-                return new[] { Convert.ToString(spl[1, Row(spl, "Arc Time")].Value), Convert.ToString(heat[1, Row(heat, "Heat Time")].Value), Convert.ToString(uty[1, Row(uty, "Owner")].Value) };
+                return new[] { Convert.ToString(spl[1, Row(spl, "Auto Start")].Value), Convert.ToString(heat[1, Row(heat, "Sleeve Type")].Value), Convert.ToString(uty[1, Row(uty, "Owner")].Value) };
             }
 
             void AnswerMessages(object sender, EventArgs e)
@@ -276,8 +287,7 @@ namespace DataConnection.Tests
                 {
                     if (form.GetType().Name != "MessageBoxForm") continue;
                     string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                    // the question before overwriting the splicer is the expected one
-                    if (text != FsmText.MESSAGE_OVERWRITE_SPLICER_SETTINGS) Messages.Add(text);
+                    Messages.Add(text);
                     foreach (Control control in new ArrayList(form.Controls))
                     {
                         if (control is Button && control.Text == "OK") ((Button)control).PerformClick();
