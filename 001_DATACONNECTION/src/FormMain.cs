@@ -393,8 +393,8 @@ namespace DATACONNECTION
                 // files in place. Names must match the full path exactly.
                 foreach (string fileName in Directory.GetFiles(pathApplication))
                 {
-                    if (fileName == (pathApplication + @"\DataConnection.exe") ||
-                        fileName == (pathApplication + @"\Downloader.exe"))
+                    if (fileName == Path.Combine(pathApplication, "DataConnection.exe") ||
+                        fileName == Path.Combine(pathApplication, "Downloader.exe"))
                     {
                         File.Delete(fileName);
                     }

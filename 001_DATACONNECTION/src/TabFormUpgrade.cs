@@ -1346,7 +1346,7 @@ namespace DATACONNECTION{
             {
                 return true;
             }
-            autoUpdate.StartInfo.Arguments          = IniFileForUpdate.FILE_NAME + " autoupdate";
+            autoUpdate.StartInfo.Arguments          = "\"" + IniFileForUpdate.FILE_NAME + "\" autoupdate";
 
             if( isWindows6_x ){
                 autoUpdate.StartInfo.Verb           = OPTION_RUNAS;

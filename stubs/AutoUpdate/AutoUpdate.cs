@@ -4,7 +4,7 @@
 // It reads the section and records the update it was asked for: one line per request appended to
 // AutoUpdate.log beside the ini file, the time and the section's key=value pairs, tab-separated.
 // It downloads and installs nothing and exits: 0, or 1 when the section asks for no update
-// (State is not AutoUpdate).
+// (no such ini file, or State is not AutoUpdate).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +19,11 @@ static class AutoUpdate
             return 1;
         }
         string ini = args[0].Replace('\\', Path.DirectorySeparatorChar);
+        if (!File.Exists(ini))
+        {
+            Console.Error.WriteLine("AutoUpdate: no such ini file: " + ini);
+            return 1;
+        }
         List<string> keys = new List<string>();
         bool inSection = false;
         foreach (string line in File.ReadAllLines(ini))

@@ -3,6 +3,8 @@
 //   .../UpdateInformation.xml     the update information (namespace "elnozo"), one <Update> per
 //                                 firmware model (Splicer70S, Splicer70R, Splicer70S+, Splicer70R+)
 //   <directory><file-name>        the firmware package it names (FirmwarePackage.cs)
+//   and, while PcSoftwareVersion is set, an <Update model="DataConnection"> announcing the program
+//   itself (the package it names is for AutoUpdate.exe and is not served)
 // Any query string (the program adds one against caches) is ignored. The program finds it through
 // IniFile.SelnodorServerName = http://127.0.0.1:<port>.
 using System;
@@ -21,6 +23,7 @@ namespace UpdateServer
         public string FirmwareVersion = "01.31";
         public string GuideVersion = "";
         public string BleVersion = "";
+        public string PcSoftwareVersion = "";
         public bool IsAsic = true;
         public int Boards = FirmwarePackage.BOTH_BOARDS;
 
@@ -81,10 +84,15 @@ namespace UpdateServer
                 xml.AppendFormat("    <versionGuide>{0}</versionGuide>\n    <versionBLE>{1}</versionBLE>\n", GuideVersion, BleVersion);
                 xml.Append("  </Update>\n");
             }
+            if (PcSoftwareVersion != "")
+            {
+                xml.AppendFormat("  <Update model=\"DataConnection\" date=\"{0:yyyy/MM/dd}\">\n    <version>{1}</version>\n", DateTime.Today, PcSoftwareVersion);
+                xml.AppendFormat("    <directory>/dev/splicers/common/DataConnection/</directory>\n    <file-name>DataConnection_{0}.selnodor</file-name>\n  </Update>\n", PcSoftwareVersion.Replace(".", ""));
+            }
             return xml.Append("</UpdateInformation>\n").ToString();
         }
 
-        // mono UpdateServer.exe [--firmware 01.31] [--guide 1.10] [--ble 2.02] [--fpga]
+        // mono UpdateServer.exe [--firmware 01.31] [--guide 1.10] [--ble 2.02] [--fpga] [--pc 9.0.0]
         static void Main(string[] args)
         {
             Server server = new Server();
@@ -94,6 +102,7 @@ namespace UpdateServer
                 else if (args[i] == "--guide") server.GuideVersion = args[++i];
                 else if (args[i] == "--ble") server.BleVersion = args[++i];
                 else if (args[i] == "--fpga") server.IsAsic = false;
+                else if (args[i] == "--pc") server.PcSoftwareVersion = args[++i];
             }
             string port = Environment.GetEnvironmentVariable(PORT_VARIABLE) ?? "50080";
             server.Start(int.Parse(port));

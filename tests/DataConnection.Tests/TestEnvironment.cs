@@ -6,7 +6,8 @@ namespace DataConnection.Tests
 {
     /// <summary>
     /// One folder per test run stands for the Windows drive (SystemDrive) and Mono's registry
-    /// (MONO_REGISTRY_PATH); "Common Startup" is seeded as the stubs script does.
+    /// (MONO_REGISTRY_PATH) and holds Mono's user settings store (XDG_DATA_HOME); "Common Startup"
+    /// is seeded as the stubs script does.
     /// </summary>
     static class TestEnvironment
     {
@@ -18,6 +19,7 @@ namespace DataConnection.Tests
             Environment.SetEnvironmentVariable("SystemDrive", Path.Combine(Root, "C"));
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
             Environment.SetEnvironmentVariable("MONO_IOMAP", "all");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "home"));
             Directory.CreateDirectory(StartupFolder);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\User Shell Folders"))
             {

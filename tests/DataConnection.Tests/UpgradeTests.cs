@@ -24,7 +24,7 @@ namespace DataConnection.Tests
     [Collection("Splicer")]
     public class UpgradeTests : IDisposable
     {
-        static readonly UpdateTab ui = new UpdateTab();
+        static readonly UpdateTab ui = UpdateTab.Shared;
         Splicer splicer_;
 
         Splicer PlugIn(string model)
@@ -111,132 +111,6 @@ namespace DataConnection.Tests
             Assert.Contains(FsmText.MESSAGE_UPDATE_SKIPPED_AND_RESTART, ui.messages);
             Assert.Contains(FsmText.MESSAGE_BLE_UPDATE_SUCCEED_AND_RESTART, ui.messages);
             Assert.All(splicer.Rom.Skip(0x20000).Take(4096), b => Assert.Equal(0xFF, b));
-        }
-
-        /// <summary>The Update tab on its own UI thread, as FormMain shows it.</summary>
-        sealed class UpdateTab
-        {
-            public readonly int splicerPort = FreePort();
-            public readonly Server server = new Server();
-            public readonly List<string> messages = new List<string>();
-            public readonly List<int> progress = new List<int>();
-            public string fileToOpen;
-            Form host_;
-            TabFormUpgrade tab_;
-
-            public UpdateTab()
-            {
-                TestEnvironment.Init();
-                int serverPort = FreePort();
-                server.Start(serverPort);
-                Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", splicerPort.ToString());
-                FileIO.CreateDirectory();
-                IniFile.Create();
-                IniFile.NoCheckOnBoot.value = true;
-                IniFile.SelnodorServerName.value = "http://127.0.0.1:" + serverPort;
-                FsmParam.Initialize();
-
-                ManualResetEvent ready = new ManualResetEvent(false);
-                Thread thread = new Thread(() =>
-                {
-                    host_ = new Form();
-                    FsmUSBComm.Initialize(host_.Handle);
-                    tab_ = new TabFormUpgrade(delegate { }, delegate { });
-                    ((Pcug)typeof(TabFormUpgrade).GetField("pcug_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab_)).ReportProgress += progress.Add;
-                    tab_.WindowState = FormWindowState.Minimized;
-                    tab_.Show();
-                    tab_.Visible = false;
-                    tab_.Controls.Remove(tab_.mainPanel);
-                    tab_.mainPanel.Dock = DockStyle.Fill;
-                    host_.Controls.Add(tab_.mainPanel);
-                    System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
-                    timer.Tick += AnswerDialogs;
-                    timer.Start();
-                    host_.Shown += delegate { ready.Set(); };
-                    Application.Run(host_);
-                });
-                thread.IsBackground = true;
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.Start();
-                ready.WaitOne();
-            }
-
-            public Button FromFileButton { get { return FindButton(FsmText.BUTTON_UPGRADE_FROM_FILE); } }
-            public Button DownloadButton { get { return FindButton(FsmText.BUTTON_DOWNLOAD_AND_UPGRADE); } }
-            public Button UpgradeButton { get { return FromFileButton; } }
-
-            Button FindButton(string text)
-            {
-                return Call(() => Find(tab_.mainPanel, text));
-            }
-
-            static Button Find(Control parent, string text)
-            {
-                foreach (Control control in parent.Controls)
-                {
-                    if (control is Button && control.Text == text) return (Button)control;
-                    Button found = Find(control, text);
-                    if (found != null) return found;
-                }
-                return null;
-            }
-
-            public T Call<T>(Func<T> function)
-            {
-                return (T)host_.Invoke(function);
-            }
-
-            public void Click(Button button)
-            {
-                host_.BeginInvoke((Action)button.PerformClick);
-            }
-
-            public void WaitFor(Func<bool> condition, int seconds = 30)
-            {
-                DateTime end = DateTime.Now.AddSeconds(seconds);
-                while (!condition())
-                {
-                    if (DateTime.Now > end) throw new TimeoutException("messages: " + string.Join(" / ", messages) + "; upgrade mode: " + FsmUSBComm.isUpgradeMode);
-                    Thread.Sleep(100);
-                }
-            }
-
-            void AnswerDialogs(object sender, EventArgs e)
-            {
-                foreach (Form form in new ArrayList(Application.OpenForms))
-                {
-                    if (form.GetType().Name == "MessageBoxForm")
-                    {
-                        messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
-                        Press(form, "OK");
-                    }
-                    else if (form.GetType().Name == "DialogForm")
-                    {
-                        foreach (Control control in form.Controls)
-                        {
-                            if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown) control.Text = fileToOpen;
-                        }
-                        Press(form, "Open");
-                    }
-                }
-            }
-
-            static void Press(Form form, string text)
-            {
-                foreach (Control control in new ArrayList(form.Controls))
-                {
-                    if (control is Button && control.Text == text) ((Button)control).PerformClick();
-                }
-            }
-
-            static int FreePort()
-            {
-                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
-                return port;
-            }
         }
     }
 }
