@@ -1023,6 +1023,7 @@ namespace DATACONNECTION{
                     IniFile.cancelVerPC.value = VersionManager.lastPcApllicationVersion;
                     RenewStatus( EnUpgradeState.STATE_UPDATE_PC_SOFTWARE );
                     if( FsmText.ShowQuestionMessage( FsmText.MESSAGE_UPDATE_ITSSELF , FsmText.MESSAGE_NEW_PC_APPLICATION_FOUND)){
+                        isUpdated = true;
                         UpdatePcSoftware();
                     }
                 }

@@ -98,25 +98,32 @@ namespace DataConnection.Tests
         }
 
         [Fact]
-        public void AcceptedPcSoftwareUpdateStartsAutoUpdateAndTheNextStartClearsTheSection()
+        public void AcceptedPcSoftwareUpdateStartsAutoUpdateAndClosesOnceAndTheNextStartClearsTheSection()
         {
             string record = FileIO.ELNOZO_DIRECTORY + @"\AutoUpdate.log";
+            string leftOver = FileIO.ELNOZO_DIRECTORY + @"\DataConnection.exe";
             ui.server.PcSoftwareVersion = "9.0.0";
+            IniFile.cancelVerPC.value = Application.ProductVersion;
+            IniFile.NoCheckOnBoot.value = false;
 
-            ui.Click(ui.Named<Button>(ui.Tab, "btnCheckUpdate"));
+            StartupCheckStart();
 
-            ui.WaitFor(() => ui.closed == 1 && File.Exists(record) && File.ReadAllText(record).EndsWith(Environment.NewLine));
-            Assert.Equal(new[] { FsmText.MESSAGE_UPDATE_ITSSELF }, ui.messages);
+            ui.WaitFor(() => File.Exists(record) && File.ReadAllText(record).EndsWith(Environment.NewLine));
+            Assert.Equal(1, ui.closed);
             Assert.True(IniFile.backup_.value);
             string[] asked = File.ReadAllLines(record)[0].Split('\t');
             Assert.Contains("Version=900", asked);
             Assert.Contains("DownInfo=DataConnection_900.selnodor", asked);
 
-            File.WriteAllText(FileIO.ELNOZO_DIRECTORY + @"\DataConnection.exe", "");
+            File.WriteAllText(leftOver, "");
             MethodInfo clean = typeof(FormMain).GetMethod("CleanAfterUpdate", BindingFlags.NonPublic | BindingFlags.Instance);
             clean.Invoke(FormatterServices.GetUninitializedObject(typeof(FormMain)), null);
+            StartupCheckStart();
+            ui.WaitFor(() => ui.closed == 2);
+
             Assert.Equal("", IniFileForUpdate.updateState.value);
-            Assert.False(File.Exists(FileIO.ELNOZO_DIRECTORY + @"\DataConnection.exe"));
+            Assert.False(File.Exists(leftOver));
+            Assert.Equal(new[] { FsmText.MESSAGE_UPDATE_ITSSELF }, ui.messages);
         }
 
         [Fact]
