@@ -83,7 +83,7 @@ namespace DataConnection.Tests
             IniFile.cancelVer70S.value = IniFile.cancelVer70R.value = IniFile.cancelVer70Sp.value = IniFile.cancelVer70Rp.value = "";
             splicer_ = new Splicer("70S");
             splicer_.Start(ui.splicerPort);
-            ui.WaitFor(() => FsmUSBComm.isAttached && FsmParam.modelName == "70S" && IniFile.cancelVer70S.value == "01.40");
+            ui.WaitFor(() => FsmUSBComm.isAttached && FsmParam.modelName == "70S" && IniFile.cancelVer70S.value == "01.40");   // its firmware
             SavedConfiguration.isStartUpCheckEnabled70S = true;
             IniFile.NoCheckOnBoot.value = false;
             ui.answer = "Cancel";
@@ -115,6 +115,7 @@ namespace DataConnection.Tests
             Assert.Contains("Version=900", asked);
             Assert.Contains("DownInfo=DataConnection_900.selnodor", asked);
 
+            // the next start: FormMain's Load cleans up after the update, then the tab checks
             File.WriteAllText(leftOver, "");
             MethodInfo clean = typeof(FormMain).GetMethod("CleanAfterUpdate", BindingFlags.NonPublic | BindingFlags.Instance);
             clean.Invoke(FormatterServices.GetUninitializedObject(typeof(FormMain)), null);
