@@ -17,8 +17,7 @@ namespace DataConnection.Tests
     [Collection("Splicer")]
     public class UpdateTabTests : IDisposable
     {
-        static readonly UpdateTab ui = UpdateTab.Shared;
-        static readonly string shortcut = TestEnvironment.StartupFolder + @"\Data Connection 70S 70R 19S 19R.lnk";
+        static readonly UpdateTab ui = UpdateTab.Instance;
         Splicer splicer_;
 
         public UpdateTabTests()
@@ -30,15 +29,15 @@ namespace DataConnection.Tests
 
         public void Dispose()
         {
-            ui.server.PcSoftwareVersion = "";
+            ui.server.PcVersion = "";
             foreach (FieldInfo latest in typeof(VersionManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
             {
                 if (latest.FieldType == typeof(VersionManager.StUpdateInformation)) latest.SetValue(null, null);   // nothing fetched yet, as at a start
             }
-            ui.answer = "OK";
+            ui.answerOk = true;
             IniFile.NoCheckOnBoot.value = true;
             SavedConfiguration.isStartUpCheckEnabled70S = false;
-            File.Delete(shortcut);
+            File.Delete(ui.tab.startupShortcutPath);
             if (splicer_ != null)
             {
                 splicer_.Stop();
@@ -46,9 +45,9 @@ namespace DataConnection.Tests
             }
         }
 
-        string Text(TabFormUpgrade tab, string name)
+        string Text(string name)
         {
-            return ui.Call(() => ui.Named<Control>(tab, name).Text);
+            return ui.Call(() => ui.Control<Label>(name).Text);
         }
 
         /// <summary>A start with the argument StartupCheck: FormMain makes its tab, then calls SetStartup.</summary>
@@ -65,14 +64,14 @@ namespace DataConnection.Tests
         public void CheckButtonShowsTheLatestFirmwareOfEachModel()
         {
             ui.server.FirmwareVersion = "01.55";
-            ui.Click(ui.Named<Button>(ui.Tab, "btnCheckUpdate"));
+            ui.Click(ui.FindButton(FsmText.BUTTON_CHECK_UPDATE));
 
-            ui.WaitFor(() => Text(ui.Tab, "lblVersion70Rp") == "01.55");
+            ui.WaitFor(() => Text("lblVersion70Rp") == "01.55");
             foreach (string model in new[] { "70S", "70R", "70Sp", "70Rp" })
             {
-                Assert.Equal("01.55", Text(ui.Tab, "lblVersion" + model));
-                Assert.Equal(DateTime.Today.ToString("yyyy/MM/dd"), Text(ui.Tab, "lblDate" + model));
-                Assert.EndsWith(" KB", Text(ui.Tab, "lblSize" + model));
+                Assert.Equal("01.55", Text("lblVersion" + model));
+                Assert.Equal(DateTime.Today.ToString("yyyy/MM/dd"), Text("lblDate" + model));
+                Assert.EndsWith(" KB", Text("lblSize" + model));
             }
             Assert.Empty(ui.messages);
         }
@@ -81,12 +80,11 @@ namespace DataConnection.Tests
         public void StartupCheckAnnouncesANewerFirmwareOnceAndClosesAgain()
         {
             IniFile.cancelVer70S.value = IniFile.cancelVer70R.value = IniFile.cancelVer70Sp.value = IniFile.cancelVer70Rp.value = "";
-            splicer_ = new Splicer("70S");
-            splicer_.Start(ui.splicerPort);
-            ui.WaitFor(() => FsmUSBComm.isAttached && FsmParam.modelName == "70S" && IniFile.cancelVer70S.value == "01.40");   // its firmware
+            splicer_ = ui.PlugIn("70S");
+            Assert.Equal("01.40", IniFile.cancelVer70S.value);   // its firmware
             SavedConfiguration.isStartUpCheckEnabled70S = true;
             IniFile.NoCheckOnBoot.value = false;
-            ui.answer = "Cancel";
+            ui.answerOk = false;
 
             StartupCheckStart();
             ui.WaitFor(() => ui.closed == 1);
@@ -102,7 +100,7 @@ namespace DataConnection.Tests
         {
             string record = FileIO.ELNOZO_DIRECTORY + @"\AutoUpdate.log";
             string leftOver = FileIO.ELNOZO_DIRECTORY + @"\DataConnection.exe";
-            ui.server.PcSoftwareVersion = "9.0.0";
+            ui.server.PcVersion = "9.0.0";
             IniFile.cancelVerPC.value = Application.ProductVersion;
             IniFile.NoCheckOnBoot.value = false;
 
@@ -113,7 +111,7 @@ namespace DataConnection.Tests
             Assert.True(IniFile.backup_.value);
             string[] asked = File.ReadAllLines(record)[0].Split('\t');
             Assert.Contains("Version=900", asked);
-            Assert.Contains("DownInfo=DataConnection_900.selnodor", asked);
+            Assert.Contains("DownInfo=DataConnection_9.0.0.selnodor", asked);
 
             // the next start: FormMain's Load cleans up after the update, then the tab checks
             File.WriteAllText(leftOver, "");
@@ -130,14 +128,15 @@ namespace DataConnection.Tests
         [Fact]
         public void TickingACheckAtLogonBoxCreatesTheStartupShortcutAndUntickingDeletesIt()
         {
-            CheckBox box = ui.Named<CheckBox>(ui.Tab, "cbxStartupCheck70S");
+            CheckBox box = ui.Control<CheckBox>("cbxStartupCheck70S");
+            string shortcut = ui.tab.startupShortcutPath;
 
-            ui.Click(box);
+            ui.Call(() => box.Checked = true);
             ui.WaitFor(() => File.Exists(shortcut));
             Settings.Default.Reload();
-            Assert.True(ui.Named<CheckBox>(ui.NewTab(), "cbxStartupCheck70S").Checked);
+            Assert.True(ui.Control<CheckBox>("cbxStartupCheck70S", ui.NewTab()).Checked);
 
-            ui.Click(box);
+            ui.Call(() => box.Checked = false);
             ui.WaitFor(() => !File.Exists(shortcut));
             Settings.Default.Reload();
             Assert.False(SavedConfiguration.isStartUpCheckEnabled70S);
@@ -149,7 +148,7 @@ namespace DataConnection.Tests
             ui.server.Stop();
             try
             {
-                ui.Click(ui.Named<Button>(ui.Tab, "btnCheckUpdate"));
+                ui.Click(ui.FindButton(FsmText.BUTTON_CHECK_UPDATE));
                 ui.WaitFor(() => ui.messages.Count == 1);
                 IniFile.NoCheckOnBoot.value = false;
                 StartupCheckStart();

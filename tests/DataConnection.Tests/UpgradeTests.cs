@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -24,17 +25,12 @@ namespace DataConnection.Tests
     [Collection("Splicer")]
     public class UpgradeTests : IDisposable
     {
-        static readonly UpdateTab ui = UpdateTab.Shared;
+        static readonly UpdateTab ui = UpdateTab.Instance;
         Splicer splicer_;
 
         Splicer PlugIn(string model)
         {
-            splicer_ = new Splicer(model);
-            splicer_.Start(ui.splicerPort);
-            ui.WaitFor(() => FsmUSBComm.isAttached && FsmParam.modelName == model.Replace("+", "plus") && ui.Call(() => ui.UpgradeButton.Enabled));
-            ui.messages.Clear();
-            ui.progress.Clear();
-            return splicer_;
+            return splicer_ = ui.PlugIn(model);
         }
 
         public void Dispose()
@@ -111,6 +107,181 @@ namespace DataConnection.Tests
             Assert.Contains(FsmText.MESSAGE_UPDATE_SKIPPED_AND_RESTART, ui.messages);
             Assert.Contains(FsmText.MESSAGE_BLE_UPDATE_SUCCEED_AND_RESTART, ui.messages);
             Assert.All(splicer.Rom.Skip(0x20000).Take(4096), b => Assert.Equal(0xFF, b));
+        }
+    }
+
+    /// <summary>The Update tab on its own UI thread, as FormMain shows it.</summary>
+    sealed class UpdateTab
+    {
+        public static readonly UpdateTab Instance = new UpdateTab();
+        public readonly int splicerPort = FreePort();
+        public readonly Server server = new Server();
+        public readonly List<string> messages = new List<string>();
+        public readonly List<int> progress = new List<int>();
+        public readonly int serverPort = FreePort();
+        public string fileToOpen;
+        /// <summary>False: a question (OK / Cancel) is answered with Cancel.</summary>
+        public bool answerOk = true;
+        /// <summary>Calls of CloseMainForm (FormMain.CloseForm closes the program).</summary>
+        public int closed;
+        Form host_;
+        public TabFormUpgrade tab;
+
+        /// <summary>
+        /// Under Mono, Application.ExecutablePath is the process's first argument: the test host
+        /// stands as the program in the build output, beside CreateShortcut.exe and AutoUpdate.exe.
+        /// </summary>
+        [DllImport("__Internal")]
+        static extern int mono_runtime_set_main_args(int argc, string[] argv);
+
+        UpdateTab()
+        {
+            TestEnvironment.Init();
+            mono_runtime_set_main_args(1, new[] { typeof(TabFormUpgrade).Assembly.Location });
+            server.Start(serverPort);
+            Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", splicerPort.ToString());
+            FileIO.CreateDirectory();
+            IniFile.Create();
+            IniFile.NoCheckOnBoot.value = true;
+            IniFile.SelnodorServerName.value = "http://127.0.0.1:" + serverPort;
+            FsmParam.Initialize();
+
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread thread = new Thread(() =>
+            {
+                host_ = new Form();
+                FsmUSBComm.Initialize(host_.Handle);
+                tab = new TabFormUpgrade(delegate { }, delegate { closed++; });
+                ((Pcug)typeof(TabFormUpgrade).GetField("pcug_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab)).ReportProgress += progress.Add;
+                tab.WindowState = FormWindowState.Minimized;
+                tab.Show();
+                tab.Visible = false;
+                tab.Controls.Remove(tab.mainPanel);
+                tab.mainPanel.Dock = DockStyle.Fill;
+                host_.Controls.Add(tab.mainPanel);
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += AnswerDialogs;
+                timer.Start();
+                host_.Shown += delegate { ready.Set(); };
+                Application.Run(host_);
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+        }
+
+        public Splicer PlugIn(string model)
+        {
+            Splicer splicer = new Splicer(model);
+            splicer.Start(splicerPort);
+            WaitFor(() => FsmUSBComm.isAttached && FsmParam.modelName == model.Replace("+", "plus") && Call(() => UpgradeButton.Enabled));
+            messages.Clear();
+            progress.Clear();
+            return splicer;
+        }
+
+        /// <summary>Another start of the program: a new tab as FormMain shows it (its check at start runs unless NoCheckOnBoot).</summary>
+        public TabFormUpgrade NewTab()
+        {
+            return Call(() =>
+            {
+                TabFormUpgrade next = new TabFormUpgrade(delegate { }, delegate { closed++; });
+                next.WindowState = FormWindowState.Minimized;
+                next.Show();
+                next.Visible = false;
+                next.Controls.Remove(next.mainPanel);
+                host_.Controls.Add(next.mainPanel);
+                return next;
+            });
+        }
+
+        /// <summary>A control of the tab (or of another one), by its field name.</summary>
+        public T Control<T>(string name, TabFormUpgrade of = null)
+        {
+            return (T)typeof(TabFormUpgrade).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(of ?? tab);
+        }
+
+        public Button FromFileButton { get { return FindButton(FsmText.BUTTON_UPGRADE_FROM_FILE); } }
+        public Button DownloadButton { get { return FindButton(FsmText.BUTTON_DOWNLOAD_AND_UPGRADE); } }
+        public Button UpgradeButton { get { return FromFileButton; } }
+
+        public Button FindButton(string text)
+        {
+            return Call(() => Find(tab.mainPanel, text));
+        }
+
+        static Button Find(Control parent, string text)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                if (control is Button && control.Text == text) return (Button)control;
+                Button found = Find(control, text);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        public T Call<T>(Func<T> function)
+        {
+            return (T)host_.Invoke(function);
+        }
+
+        public void Click(Button button)
+        {
+            host_.BeginInvoke((Action)button.PerformClick);
+        }
+
+        public void WaitFor(Func<bool> condition, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end) throw new TimeoutException("messages: " + string.Join(" / ", messages) + "; upgrade mode: " + FsmUSBComm.isUpgradeMode);
+                Thread.Sleep(100);
+            }
+        }
+
+        void AnswerDialogs(object sender, EventArgs e)
+        {
+            foreach (Form form in new ArrayList(Application.OpenForms))
+            {
+                if (form.GetType().Name == "MessageBoxForm")
+                {
+                    messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+                    if (answerOk || !Press(form, "Cancel")) Press(form, "OK");
+                }
+                else if (form.GetType().Name == "DialogForm")
+                {
+                    foreach (Control control in form.Controls)
+                    {
+                        if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown) control.Text = fileToOpen;
+                    }
+                    Press(form, "Open");
+                }
+            }
+        }
+
+        static bool Press(Form form, string text)
+        {
+            foreach (Control control in new ArrayList(form.Controls))
+            {
+                if (control is Button && control.Text == text)
+                {
+                    ((Button)control).PerformClick();
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
     }
 }
