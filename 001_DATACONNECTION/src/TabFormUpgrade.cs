@@ -1023,6 +1023,7 @@ namespace DATACONNECTION{
                     IniFile.cancelVerPC.value = VersionManager.lastPcApllicationVersion;
                     RenewStatus( EnUpgradeState.STATE_UPDATE_PC_SOFTWARE );
                     if( FsmText.ShowQuestionMessage( FsmText.MESSAGE_UPDATE_ITSSELF , FsmText.MESSAGE_NEW_PC_APPLICATION_FOUND)){
+                        isUpdated = true;
                         UpdatePcSoftware();
                     }
                 }
@@ -1346,7 +1347,7 @@ namespace DATACONNECTION{
             {
                 return true;
             }
-            autoUpdate.StartInfo.Arguments          = IniFileForUpdate.FILE_NAME + " autoupdate";
+            autoUpdate.StartInfo.Arguments          = "\"" + IniFileForUpdate.FILE_NAME + "\" autoupdate";
 
             if( isWindows6_x ){
                 autoUpdate.StartInfo.Verb           = OPTION_RUNAS;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -121,12 +122,22 @@ namespace DataConnection.Tests
         public string fileToOpen;
         /// <summary>False: a question (OK / Cancel) is answered with Cancel.</summary>
         public bool answerOk = true;
+        /// <summary>Calls of CloseMainForm (FormMain.CloseForm closes the program).</summary>
+        public int closed;
         Form host_;
         public TabFormUpgrade tab;
+
+        /// <summary>
+        /// Under Mono, Application.ExecutablePath is the process's first argument: the test host
+        /// stands as the program in the build output, beside CreateShortcut.exe and AutoUpdate.exe.
+        /// </summary>
+        [DllImport("__Internal")]
+        static extern int mono_runtime_set_main_args(int argc, string[] argv);
 
         UpdateTab()
         {
             TestEnvironment.Init();
+            mono_runtime_set_main_args(1, new[] { typeof(TabFormUpgrade).Assembly.Location });
             server.Start(serverPort);
             Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", splicerPort.ToString());
             FileIO.CreateDirectory();
@@ -140,7 +151,7 @@ namespace DataConnection.Tests
             {
                 host_ = new Form();
                 FsmUSBComm.Initialize(host_.Handle);
-                tab = new TabFormUpgrade(delegate { }, delegate { });
+                tab = new TabFormUpgrade(delegate { }, delegate { closed++; });
                 ((Pcug)typeof(TabFormUpgrade).GetField("pcug_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab)).ReportProgress += progress.Add;
                 tab.WindowState = FormWindowState.Minimized;
                 tab.Show();
@@ -170,10 +181,25 @@ namespace DataConnection.Tests
             return splicer;
         }
 
-        /// <summary>A control of the tab, by its field name.</summary>
-        public T Control<T>(string name)
+        /// <summary>Another start of the program: a new tab as FormMain shows it (its check at start runs unless NoCheckOnBoot).</summary>
+        public TabFormUpgrade NewTab()
         {
-            return (T)typeof(TabFormUpgrade).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab);
+            return Call(() =>
+            {
+                TabFormUpgrade next = new TabFormUpgrade(delegate { }, delegate { closed++; });
+                next.WindowState = FormWindowState.Minimized;
+                next.Show();
+                next.Visible = false;
+                next.Controls.Remove(next.mainPanel);
+                host_.Controls.Add(next.mainPanel);
+                return next;
+            });
+        }
+
+        /// <summary>A control of the tab (or of another one), by its field name.</summary>
+        public T Control<T>(string name, TabFormUpgrade of = null)
+        {
+            return (T)typeof(TabFormUpgrade).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(of ?? tab);
         }
 
         public Button FromFileButton { get { return FindButton(FsmText.BUTTON_UPGRADE_FROM_FILE); } }
