@@ -1,5 +1,6 @@
 #!/bin/sh
-# Builds every project of the repository, then runs all tests under Mono and Xvfb.
+# Builds every project of the repository, then runs all tests under Mono and Xvfb, each test class in
+# a test host of its own (the program's static state lives as long as the process).
 # Ends with the line "N passed, N failed".
 cd "$(dirname "$0")/.." || exit 1
 export MONO_IOMAP=all
@@ -8,10 +9,19 @@ for project in $(find . -name '*.csproj' -not -path '*/bin/*' -not -path '*/obj/
 done
 results=tests/DataConnection.Tests/TestResults
 rm -rf "$results"
-xvfb-run -a dotnet test --no-build tests/DataConnection.Tests --logger "trx;LogFileName=results.trx" --results-directory "$results"
-status=$?
-counters=$(grep -o '<Counters [^>]*>' "$results/results.trx" 2>/dev/null)
-passed=$(echo "$counters" | sed -n 's/.* passed="\([0-9]*\)".*/\1/p')
-failed=$(echo "$counters" | sed -n 's/.* failed="\([0-9]*\)".*/\1/p')
-echo "${passed:-0} passed, ${failed:-0} failed"
-exit $status
+passed=0
+failed=0
+for class in $(sed -n 's/^ *public class \([A-Za-z]*Tests\)\b.*/\1/p' tests/DataConnection.Tests/*.cs | sort); do
+    ended=0
+    xvfb-run -a dotnet test --no-build tests/DataConnection.Tests --filter "FullyQualifiedName~DataConnection.Tests.$class." \
+        --logger "trx;LogFileName=$class.trx" --results-directory "$results" || ended=1
+    counters=$(grep -o '<Counters [^>]*>' "$results/$class.trx" 2>/dev/null)
+    p=$(echo "$counters" | sed -n 's/.* passed="\([0-9]*\)".*/\1/p')
+    f=$(echo "$counters" | sed -n 's/.* failed="\([0-9]*\)".*/\1/p')
+    # a class whose run ended early (the test host crashed) counts as failed
+    if [ "$ended" -ne 0 ] && [ "${f:-0}" -eq 0 ]; then f=1; fi
+    passed=$((passed + ${p:-0}))
+    failed=$((failed + ${f:-0}))
+done
+echo "$passed passed, $failed failed"
+[ "$failed" -eq 0 ]

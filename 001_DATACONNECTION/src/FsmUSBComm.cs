@@ -53,55 +53,66 @@ namespace DATACONNECTION
         public static void Initialize(IntPtr handle)
         {
             window_ = Control.FromHandle(handle);
-            watcher_ = new UsbWatcher();
-            watcher_.Arrived += DeviceArrived;
-            watcher_.Removed += DeviceRemoved;
-            watcher_.Start();
+            UsbWatcher watcher = new UsbWatcher();
+            watcher.Arrived += device => DeviceArrived(watcher, device);
+            watcher.Removed += device => DeviceRemoved(watcher, device);
+            watcher_ = watcher;
+            watcher.Start();
         }
 
+        /// <summary>What the stopped watcher still reports is dropped (RaiseFrom).</summary>
         public static void Uninitialize()
         {
-            if (watcher_ != null)
-            {
-                watcher_.Stop();
-                watcher_ = null;
-            }
+            UsbWatcher watcher = watcher_;
+            watcher_ = null;
             device_ = null;
+            if (watcher != null)
+            {
+                watcher.Stop();
+            }
         }
         #endregion
 
         #region 接続・切断 (UsbWatcher のスレッド)
-        private static void DeviceArrived(UsbDevice device)
+        private static void DeviceArrived(UsbWatcher watcher, UsbDevice device)
         {
+            if (watcher != watcher_) return;
             isUpgradeMode_ = (device.Mode == UsbDeviceMode.PCUG);
             device_ = device;
             if (isUpgradeMode_)
             {
-                RaiseOnUIThread(() => { if (AttachUsbOnPcugMode != null) AttachUsbOnPcugMode(true); });
+                RaiseFrom(watcher, () => { if (AttachUsbOnPcugMode != null) AttachUsbOnPcugMode(true); });
                 return;
             }
 
-            RaiseOnUIThread(() => { if (AttachUsbFirst != null) AttachUsbFirst(true); });
+            RaiseFrom(watcher, () => { if (AttachUsbFirst != null) AttachUsbFirst(true); });
 
             // 機器情報の取得 (数秒かかる) はこのスレッドで行う
             FsmParam.currentSplicerinformation.Clear();
             bool attachmodel = !FsmParam.GetSplicerInformation() && FsmParam.parameterVersion_.ContainsKey(FsmParam.modelName);
             VersionManager.SetCurrentFirmwareVersion(FsmParam.firmVersion);
 
-            RaiseOnUIThread(() => { if (AttachUsbOnNormalMode != null) AttachUsbOnNormalMode(true, attachmodel); });
+            RaiseFrom(watcher, () => { if (AttachUsbOnNormalMode != null) AttachUsbOnNormalMode(true, attachmodel); });
         }
 
-        private static void DeviceRemoved(UsbDevice device)
+        private static void DeviceRemoved(UsbWatcher watcher, UsbDevice device)
         {
+            if (watcher != watcher_) return;
             device_ = null;
             if (isUpgradeMode_)
             {
-                RaiseOnUIThread(() => { if (AttachUsbOnPcugMode != null) AttachUsbOnPcugMode(false); });
+                RaiseFrom(watcher, () => { if (AttachUsbOnPcugMode != null) AttachUsbOnPcugMode(false); });
             }
             else
             {
-                RaiseOnUIThread(() => { if (AttachUsbOnNormalMode != null) AttachUsbOnNormalMode(false, false); });
+                RaiseFrom(watcher, () => { if (AttachUsbOnNormalMode != null) AttachUsbOnNormalMode(false, false); });
             }
+        }
+
+        /// <summary>An event of a watcher that has been stopped since is dropped.</summary>
+        private static void RaiseFrom(UsbWatcher watcher, Action raise)
+        {
+            RaiseOnUIThread(() => { if (watcher == watcher_) raise(); });
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace DataConnection.Tests
 
         public FormMainTests()
         {
-            TestEnvironment.Init();
+            TestEnvironment.StartFresh();
             FileIO.CreateDirectory();
             IniFile.Create();
             IniFile.NoCheckOnBoot.value = true;
@@ -254,7 +254,7 @@ namespace DataConnection.Tests
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => form.GetType().Name == "MessageBoxForm").ToList())
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => !form.InvokeRequired && form.GetType().Name == "MessageBoxForm").ToList())
                 {
                     messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
                     box.Close();

@@ -17,6 +17,11 @@ namespace DataConnection.Tests
         TabFormLiveVideo page_;
         TabControl tabs_;
 
+        public LiveVideoTests()
+        {
+            TestEnvironment.StartFresh();
+        }
+
         void Join(SplicerLink link)
         {
             page_ = new TabFormLiveVideo();

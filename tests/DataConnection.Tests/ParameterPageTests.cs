@@ -66,7 +66,7 @@ namespace DataConnection.Tests
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (!form.Modal || form.DialogResult != DialogResult.None) continue;
+                    if (form.InvokeRequired || !form.Modal || form.DialogResult != DialogResult.None) continue;
                     if (form.GetType().Name == "MessageBoxForm")
                     {
                         messages.Add(Field<string>(form, "msgbox_text"));

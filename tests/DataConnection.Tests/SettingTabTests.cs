@@ -285,7 +285,7 @@ namespace DataConnection.Tests
             {
                 foreach (System.Windows.Forms.Form form in new ArrayList(Application.OpenForms))
                 {
-                    if (form.GetType().Name != "MessageBoxForm") continue;
+                    if (form.InvokeRequired || form.GetType().Name != "MessageBoxForm") continue;
                     string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                     Messages.Add(text);
                     foreach (Control control in new ArrayList(form.Controls))

@@ -26,7 +26,7 @@ namespace DataConnection.Tests
 
         public SplicerLink(string model)
         {
-            TestEnvironment.Init();
+            TestEnvironment.StartFresh();
             FileIO.CreateDirectory();
             // the test host is not the program's folder: copy the shipped file as FsmParam would
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "definition.xml"), XMLTag.FILE_NAME, true);
@@ -91,6 +91,7 @@ namespace DataConnection.Tests
             {
                 foreach (Form form in Application.OpenForms)
                 {
+                    if (form.InvokeRequired) continue;    // a box of another UI thread
                     FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                     if (message == null) continue;
                     text = (string)message.GetValue(form);

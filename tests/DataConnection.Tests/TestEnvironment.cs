@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DATACONNECTION;
 using Microsoft.Win32;
 
 namespace DataConnection.Tests
@@ -29,5 +33,38 @@ namespace DataConnection.Tests
 
         /// <summary>Makes sure the static set-up has run.</summary>
         public static void Init() { }
+
+        static IEnumerable<FieldInfo> UsbEvents()
+        {
+            return typeof(FsmUSBComm).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(field => typeof(Delegate).IsAssignableFrom(field.FieldType));
+        }
+
+        /// <summary>What is hooked to FsmUSBComm's events now.</summary>
+        public static Dictionary<FieldInfo, Delegate> UsbHandlers()
+        {
+            return UsbEvents().ToDictionary(field => field, field => (Delegate)field.GetValue(null));
+        }
+
+        /// <summary>Hooks handlers taken with UsbHandlers again.</summary>
+        public static void HookUsb(Dictionary<FieldInfo, Delegate> handlers)
+        {
+            foreach (KeyValuePair<FieldInfo, Delegate> entry in handlers)
+            {
+                entry.Key.SetValue(null, Delegate.Combine((Delegate)entry.Key.GetValue(null), entry.Value));
+            }
+        }
+
+        /// <summary>
+        /// FsmUSBComm lives as long as the process, the windows of a test do not: each test starts
+        /// with the link released and nothing hooked to its events.
+        /// </summary>
+        public static void StartFresh()
+        {
+            FsmUSBComm.Uninitialize();
+            foreach (FieldInfo field in UsbEvents())
+            {
+                field.SetValue(null, null);
+            }
+        }
     }
 }

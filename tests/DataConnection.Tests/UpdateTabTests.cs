@@ -25,10 +25,14 @@ namespace DataConnection.Tests
             ui.server.FirmwareVersion = "01.50";
             ui.messages.Clear();
             ui.closed = 0;
+            ui.answering = true;
+            CurrentConfig.userType_ = CurrentConfig.EnUserType.USER_NORMAL;    // as at a start
+            TestEnvironment.StartFresh();
         }
 
         public void Dispose()
         {
+            ui.answering = false;
             ui.server.PcVersion = "";
             foreach (FieldInfo latest in typeof(VersionManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
             {
@@ -43,6 +47,7 @@ namespace DataConnection.Tests
                 splicer_.Stop();
                 ui.WaitFor(() => !FsmUSBComm.isAttached);
             }
+            TestEnvironment.StartFresh();
         }
 
         string Text(string name)

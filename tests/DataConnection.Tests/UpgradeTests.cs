@@ -33,10 +33,19 @@ namespace DataConnection.Tests
             return splicer_ = ui.PlugIn(model);
         }
 
+        public UpgradeTests()
+        {
+            TestEnvironment.StartFresh();
+            ui.answering = true;
+            CurrentConfig.userType_ = CurrentConfig.EnUserType.USER_NORMAL;    // as at a start
+        }
+
         public void Dispose()
         {
             splicer_.Stop();
             ui.WaitFor(() => !FsmUSBComm.isAttached);
+            ui.answering = false;
+            TestEnvironment.StartFresh();
         }
 
         string PackageFile(byte[] package)
@@ -150,8 +159,9 @@ namespace DataConnection.Tests
             Thread thread = new Thread(() =>
             {
                 host_ = new Form();
-                FsmUSBComm.Initialize(host_.Handle);
+                TestEnvironment.StartFresh();
                 tab = new TabFormUpgrade(delegate { }, delegate { closed++; });
+                tabHandlers_ = TestEnvironment.UsbHandlers();
                 ((Pcug)typeof(TabFormUpgrade).GetField("pcug_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab)).ReportProgress += progress.Add;
                 tab.WindowState = FormWindowState.Minimized;
                 tab.Show();
@@ -171,8 +181,15 @@ namespace DataConnection.Tests
             ready.WaitOne();
         }
 
+        Dictionary<FieldInfo, Delegate> tabHandlers_;
+
         public Splicer PlugIn(string model)
         {
+            // the tests of other classes leave FsmUSBComm released; the tab takes it again
+            TestEnvironment.StartFresh();
+            TestEnvironment.HookUsb(tabHandlers_);
+            Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", splicerPort.ToString());
+            Call(() => { FsmUSBComm.Initialize(host_.Handle); return true; });
             Splicer splicer = new Splicer(model);
             splicer.Start(splicerPort);
             WaitFor(() => FsmUSBComm.isAttached && FsmParam.modelName == model.Replace("+", "plus") && Call(() => UpgradeButton.Enabled));
@@ -242,8 +259,12 @@ namespace DataConnection.Tests
             }
         }
 
+        /// <summary>Set while a test of the Update tab runs: the boxes of other tests are theirs.</summary>
+        public bool answering;
+
         void AnswerDialogs(object sender, EventArgs e)
         {
+            if (!answering) return;
             foreach (Form form in new ArrayList(Application.OpenForms))
             {
                 if (form.GetType().Name == "MessageBoxForm")
