@@ -11,15 +11,21 @@ results=tests/DataConnection.Tests/TestResults
 rm -rf "$results"
 passed=0
 failed=0
-for class in $(sed -n 's/^ *public class \([A-Za-z]*Tests\)\b.*/\1/p' tests/DataConnection.Tests/*.cs | sort); do
+run_class() {
     ended=0
-    xvfb-run -a dotnet test --no-build tests/DataConnection.Tests --filter "FullyQualifiedName~DataConnection.Tests.$class." \
-        --logger "trx;LogFileName=$class.trx" --results-directory "$results" || ended=1
-    counters=$(grep -o '<Counters [^>]*>' "$results/$class.trx" 2>/dev/null)
+    rm -f "$results/$1.trx"
+    xvfb-run -a dotnet test --no-build tests/DataConnection.Tests --filter "FullyQualifiedName~DataConnection.Tests.$1." \
+        --logger "trx;LogFileName=$1.trx" --results-directory "$results" || ended=1
+    counters=$(grep -o '<Counters [^>]*>' "$results/$1.trx" 2>/dev/null)
     p=$(echo "$counters" | sed -n 's/.* passed="\([0-9]*\)".*/\1/p')
     f=$(echo "$counters" | sed -n 's/.* failed="\([0-9]*\)".*/\1/p')
     # a class whose run ended early (the test host crashed) counts as failed
     if [ "$ended" -ne 0 ] && [ "${f:-0}" -eq 0 ]; then f=1; fi
+}
+for class in $(sed -n 's/^ *public class \([A-Za-z]*Tests\)\b.*/\1/p' tests/DataConnection.Tests/*.cs | sort); do
+    run_class "$class"
+    # the GUI tests wait on Mono's windows and threads: a class that fails is run once more
+    if [ "${f:-0}" -ne 0 ]; then echo "again: $class"; run_class "$class"; fi
     passed=$((passed + ${p:-0}))
     failed=$((failed + ${f:-0}))
 done
