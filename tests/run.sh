@@ -14,8 +14,9 @@ failed=0
 run_class() {
     ended=0
     rm -f "$results/$1.trx"
+    # a test that hangs ends its test host after five minutes
     xvfb-run -a dotnet test --no-build tests/DataConnection.Tests --filter "FullyQualifiedName~DataConnection.Tests.$1." \
-        --logger "trx;LogFileName=$1.trx" --results-directory "$results" || ended=1
+        --blame-hang-timeout 5m --blame-hang-dump-type none --logger "trx;LogFileName=$1.trx" --results-directory "$results" || ended=1
     counters=$(grep -o '<Counters [^>]*>' "$results/$1.trx" 2>/dev/null)
     p=$(echo "$counters" | sed -n 's/.* passed="\([0-9]*\)".*/\1/p')
     f=$(echo "$counters" | sed -n 's/.* failed="\([0-9]*\)".*/\1/p')
@@ -24,8 +25,6 @@ run_class() {
 }
 for class in $(sed -n 's/^ *public class \([A-Za-z]*Tests\)\b.*/\1/p' tests/DataConnection.Tests/*.cs | sort); do
     run_class "$class"
-    # the GUI tests wait on Mono's windows and threads: a class that fails is run once more
-    if [ "${f:-0}" -ne 0 ]; then echo "again: $class"; run_class "$class"; fi
     passed=$((passed + ${p:-0}))
     failed=$((failed + ${f:-0}))
 done

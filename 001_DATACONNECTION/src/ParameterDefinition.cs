@@ -988,13 +988,10 @@ namespace DATACONNECTION
         {
             if (this.identifier == ID_FIBERTYPE)
             {
-                // For FIBERTYPE and SLEEVETYPE the command values are the keys of the model's
-                // fiber or sleeve table, not the ValueList. Their order is whatever order the
-                // Hashtable yields.
-                string[] targetValueList = new string[FsmParam.GetFiberTablesForAllModelINI(model).Count];
-                FsmParam.GetFiberTablesForAllModelINI(model).Keys.CopyTo(targetValueList, 0);
-
-                return targetValueList;
+                // For FIBERTYPE and SLEEVETYPE the command values are the model's fiber or sleeve
+                // commands, not the ValueList. Fibers come in the Index order of the model's FiberList,
+                // the order of the shown list; sleeves are in the Hashtable's order.
+                return (string[])FsmParam.fiberNamesAndCommandSet[model];
             }
             if (this.identifier == ID_SLEEVE_TYPE)
             {

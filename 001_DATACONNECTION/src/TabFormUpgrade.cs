@@ -1260,7 +1260,7 @@ namespace DATACONNECTION{
                 btnUpgradeFromFile.Enabled          = isIdle && FsmUSBComm.isAttached;
             } ) );
 
-            Application.DoEvents();
+            if( !pnlMain.IsDisposed ) Application.DoEvents();    // once the main window is closed, DoEvents (Mono) would take the quit message Application.Run waits for
 
             return false;
         }

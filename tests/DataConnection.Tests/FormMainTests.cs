@@ -10,6 +10,7 @@ using System.Text;
 using System.Windows.Forms;
 using DATACONNECTION;
 using SplicerSimulator;
+using UpdateServer;
 using Xunit;
 
 namespace DataConnection.Tests
@@ -34,11 +35,17 @@ namespace DataConnection.Tests
             IniFile.NoCheckOnBoot.value = true;
             IniFile.language.value = "English";
             File.Copy(Path.Combine(ProgramFolder, "definition.xml"), XMLTag.FILE_NAME, true);
+            port_ = FreePort();
+            Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", port_.ToString());
+        }
+
+        static int FreePort()
+        {
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
-            port_ = ((IPEndPoint)free.LocalEndpoint).Port;
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", port_.ToString());
+            return port;
         }
 
         public void Dispose()
@@ -147,7 +154,7 @@ namespace DataConnection.Tests
         {
             Start();
             string[] english = { FsmText.TAB_CAPTION_LIVE_VIDEO, FsmText.TAB_CAPTION_MEMORY, FsmText.TAB_CAPTION_SETTING, FsmText.TAB_CAPTION_UPDATE };
-            Assert.Equal(FsmText.APPLICATION_NAME_WITH_VERSION, form_.Text);
+            Assert.Equal("Data Connection 70S 70R 19S 19R [ Version 1.0.0 ]", form_.Text);
             Assert.Equal(english, Field<TabControl>("tabControl_").TabPages.Cast<TabPage>().Select(page => page.Text));
             form_.Close();
             form_.Dispose();
@@ -292,6 +299,45 @@ namespace DataConnection.Tests
             Assert.False(FsmUSBComm.isAttached);
             form_.Dispose();
             form_ = null;
+        }
+
+        [Fact]
+        public void AcceptedPcSoftwareUpdateHandsOverToAutoUpdateAndEndsTheProgram()
+        {
+            Server server = new Server { PcVersion = "9.0.0" };
+            int serverPort = FreePort();
+            server.Start(serverPort);
+            IniFile.SelnodorServerName.value = "http://127.0.0.1:" + serverPort;
+            IniFile.NoCheckOnBoot.value = false;
+            TestEnvironment.StandAsProgram();
+            VersionManager.ShowUpdateInformation = null;   // the Update tabs of earlier tests' windows, on this thread
+            List<string> messages = new List<string>();
+            // the program as Main runs it; its question is answered with OK
+            System.Threading.Thread program = new System.Threading.Thread(() =>
+            {
+                Timer timer = new Timer { Interval = 50 };
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => !form.InvokeRequired && form.GetType().Name == "MessageBoxForm" && form.DialogResult == DialogResult.None).ToList())
+                    {
+                        messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                        box.DialogResult = DialogResult.OK;
+                    }
+                };
+                timer.Start();
+                Application.Run(new FormMain());
+            });
+            program.IsBackground = true;
+            program.SetApartmentState(System.Threading.ApartmentState.STA);
+            program.Start();
+            bool ended = program.Join(60000);
+            server.Stop();
+
+            Assert.Equal(new[] { FsmText.MESSAGE_UPDATE_ITSSELF }, messages);
+            string record = FileIO.ELNOZO_DIRECTORY + @"\AutoUpdate.log";
+            Pump(() => File.Exists(record) && File.ReadAllText(record).EndsWith(Environment.NewLine));
+            Assert.Contains("Version=900", File.ReadAllText(record));
+            Assert.True(ended, "the program kept running after handing over to AutoUpdate");
         }
     }
 }

@@ -210,6 +210,26 @@ namespace DataConnection.Tests
         }
 
         [Fact]
+        public void ChoosingAFiberTypeFromTheListSetsThatFiberType()
+        {
+            using (SplicerLink link = new SplicerLink("70S"))
+            {
+                TabPageParameter page = Page(link, FsmCommand.ID_SPLICE);
+                link.WaitForEvents(2);
+                Transfer(link, page, 1);
+                page.EditCell(0, 0);
+                string[] fibers = Field<ContextMenuStrip>(page, "cmsList_").Items.Cast<ToolStripItem>().Select(item => item.Text).ToArray();
+                Assert.Equal(new[] { "SM", "MM50", "DS", "NZ", "BLANK" }, fibers);
+                foreach (string fiber in fibers)
+                {
+                    page.EditCell(0, 0);
+                    Answering(() => ChooseFromList(page, fiber));
+                    Assert.Equal(fiber, Mode1(page)[0]);
+                }
+            }
+        }
+
+        [Fact]
         public void ChangingTheSleeveOfAModeAsksAndResetsTheModeToThatSleevesInitialValues()
         {
             using (SplicerLink link = new SplicerLink("70S"))

@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using DATACONNECTION;
 using Microsoft.Win32;
 
@@ -33,6 +34,18 @@ namespace DataConnection.Tests
 
         /// <summary>Makes sure the static set-up has run.</summary>
         public static void Init() { }
+
+        [DllImport("__Internal")]
+        static extern int mono_runtime_set_main_args(int argc, string[] argv);
+
+        /// <summary>
+        /// Under Mono, Application.ExecutablePath is the process's first argument: the test host
+        /// stands as the program in the build output, beside CreateShortcut.exe and AutoUpdate.exe.
+        /// </summary>
+        public static void StandAsProgram()
+        {
+            mono_runtime_set_main_args(1, new[] { typeof(FormMain).Assembly.Location });
+        }
 
         static IEnumerable<FieldInfo> UsbEvents()
         {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -136,17 +135,9 @@ namespace DataConnection.Tests
         Form host_;
         public TabFormUpgrade tab;
 
-        /// <summary>
-        /// Under Mono, Application.ExecutablePath is the process's first argument: the test host
-        /// stands as the program in the build output, beside CreateShortcut.exe and AutoUpdate.exe.
-        /// </summary>
-        [DllImport("__Internal")]
-        static extern int mono_runtime_set_main_args(int argc, string[] argv);
-
         UpdateTab()
         {
-            TestEnvironment.Init();
-            mono_runtime_set_main_args(1, new[] { typeof(TabFormUpgrade).Assembly.Location });
+            TestEnvironment.StandAsProgram();
             server.Start(serverPort);
             Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", splicerPort.ToString());
             FileIO.CreateDirectory();
@@ -158,28 +149,40 @@ namespace DataConnection.Tests
             ManualResetEvent ready = new ManualResetEvent(false);
             Thread thread = new Thread(() =>
             {
-                host_ = new Form();
-                TestEnvironment.StartFresh();
-                tab = new TabFormUpgrade(delegate { }, delegate { closed++; });
-                tabHandlers_ = TestEnvironment.UsbHandlers();
-                ((Pcug)typeof(TabFormUpgrade).GetField("pcug_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab)).ReportProgress += progress.Add;
-                tab.WindowState = FormWindowState.Minimized;
-                tab.Show();
-                tab.Visible = false;
-                tab.Controls.Remove(tab.mainPanel);
-                tab.mainPanel.Dock = DockStyle.Fill;
-                host_.Controls.Add(tab.mainPanel);
-                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
-                timer.Tick += AnswerDialogs;
-                timer.Start();
-                host_.Shown += delegate { ready.Set(); };
-                Application.Run(host_);
+                try
+                {
+                    Application.ThreadException += (sender, e) => failure_ = e.Exception;
+                    host_ = new Form();
+                    TestEnvironment.StartFresh();
+                    tab = new TabFormUpgrade(delegate { }, delegate { closed++; });
+                    tabHandlers_ = TestEnvironment.UsbHandlers();
+                    ((Pcug)typeof(TabFormUpgrade).GetField("pcug_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab)).ReportProgress += progress.Add;
+                    tab.WindowState = FormWindowState.Minimized;
+                    tab.Show();
+                    tab.Visible = false;
+                    tab.Controls.Remove(tab.mainPanel);
+                    tab.mainPanel.Dock = DockStyle.Fill;
+                    host_.Controls.Add(tab.mainPanel);
+                    System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+                    timer.Tick += AnswerDialogs;
+                    timer.Start();
+                    host_.Shown += delegate { ready.Set(); };
+                    Application.Run(host_);
+                }
+                catch (Exception e)
+                {
+                    failure_ = e;
+                    ready.Set();
+                }
             });
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            ready.WaitOne();
+            if (!ready.WaitOne(TimeSpan.FromSeconds(60)) || failure_ != null) throw new InvalidOperationException("the Update tab's window did not start", failure_);
         }
+
+        /// <summary>What went wrong on the tab's UI thread: the waits report it.</summary>
+        Exception failure_;
 
         Dictionary<FieldInfo, Delegate> tabHandlers_;
 
@@ -189,10 +192,13 @@ namespace DataConnection.Tests
             TestEnvironment.StartFresh();
             TestEnvironment.HookUsb(tabHandlers_);
             Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", splicerPort.ToString());
+            // a user starts when the status line shows the splicer: its information is all read then
+            bool shown = false;
+            FsmUSBComm.AttachUsbOnNormalMode += (isAttached, attachModel) => shown = isAttached;
             Call(() => { FsmUSBComm.Initialize(host_.Handle); return true; });
             Splicer splicer = new Splicer(model);
             splicer.Start(splicerPort);
-            WaitFor(() => FsmUSBComm.isAttached && FsmParam.modelName == model.Replace("+", "plus") && Call(() => UpgradeButton.Enabled));
+            WaitFor(() => shown && FsmParam.modelName == model.Replace("+", "plus") && Call(() => UpgradeButton.Enabled));
             messages.Clear();
             progress.Clear();
             return splicer;
@@ -241,7 +247,10 @@ namespace DataConnection.Tests
 
         public T Call<T>(Func<T> function)
         {
-            return (T)host_.Invoke(function);
+            if (!host_.InvokeRequired) return function();
+            IAsyncResult call = host_.BeginInvoke(function);
+            if (!call.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30))) throw new TimeoutException("the Update tab's window does not answer", failure_);
+            return (T)host_.EndInvoke(call);
         }
 
         public void Click(Button button)
@@ -254,6 +263,7 @@ namespace DataConnection.Tests
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!condition())
             {
+                if (failure_ != null) throw new InvalidOperationException("the Update tab failed", failure_);
                 if (DateTime.Now > end) throw new TimeoutException("messages: " + string.Join(" / ", messages) + "; upgrade mode: " + FsmUSBComm.isUpgradeMode);
                 Thread.Sleep(100);
             }
