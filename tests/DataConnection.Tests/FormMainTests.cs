@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -35,17 +33,8 @@ namespace DataConnection.Tests
             IniFile.NoCheckOnBoot.value = true;
             IniFile.language.value = "English";
             File.Copy(Path.Combine(ProgramFolder, "definition.xml"), XMLTag.FILE_NAME, true);
-            port_ = FreePort();
+            port_ = TestEnvironment.FreePort();
             Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", port_.ToString());
-        }
-
-        static int FreePort()
-        {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            return port;
         }
 
         public void Dispose()
@@ -305,7 +294,7 @@ namespace DataConnection.Tests
         public void AcceptedPcSoftwareUpdateHandsOverToAutoUpdateAndEndsTheProgram()
         {
             Server server = new Server { PcVersion = "9.0.0" };
-            int serverPort = FreePort();
+            int serverPort = TestEnvironment.FreePort();
             server.Start(serverPort);
             IniFile.SelnodorServerName.value = "http://127.0.0.1:" + serverPort;
             IniFile.NoCheckOnBoot.value = false;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -32,10 +30,7 @@ namespace DataConnection.Tests
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "definition.xml"), XMLTag.FILE_NAME, true);
             FsmParam.DefineAllParametersFromFile();
 
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = TestEnvironment.FreePort();
             Environment.SetEnvironmentVariable("FSM_SPLICER_PORT", port.ToString());
             Splicer = new Splicer(model);
             Splicer.Start(port);

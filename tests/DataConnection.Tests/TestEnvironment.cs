@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using DATACONNECTION;
@@ -34,6 +36,16 @@ namespace DataConnection.Tests
 
         /// <summary>Makes sure the static set-up has run.</summary>
         public static void Init() { }
+
+        /// <summary>A port on 127.0.0.1 that nothing listens on now.</summary>
+        public static int FreePort()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
+        }
 
         [DllImport("__Internal")]
         static extern int mono_runtime_set_main_args(int argc, string[] argv);

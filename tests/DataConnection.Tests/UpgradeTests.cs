@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -122,11 +120,11 @@ namespace DataConnection.Tests
     sealed class UpdateTab
     {
         public static readonly UpdateTab Instance = new UpdateTab();
-        public readonly int splicerPort = FreePort();
+        public readonly int splicerPort = TestEnvironment.FreePort();
         public readonly Server server = new Server();
         public readonly List<string> messages = new List<string>();
         public readonly List<int> progress = new List<int>();
-        public readonly int serverPort = FreePort();
+        public readonly int serverPort = TestEnvironment.FreePort();
         public string fileToOpen;
         /// <summary>False: a question (OK / Cancel) is answered with Cancel.</summary>
         public bool answerOk = true;
@@ -304,15 +302,6 @@ namespace DataConnection.Tests
                 }
             }
             return false;
-        }
-
-        static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
     }
 }
