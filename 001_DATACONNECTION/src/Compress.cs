@@ -167,9 +167,10 @@ namespace DATACONNECTION
                 // null buffer fails and returns true.
                 byte[] tempBuff = new byte[decompressBuffer.Length];
                 Int32 len = 0;
+                Int32 read;
                 using (GZipStream gzip = new GZipStream(new MemoryStream(byteArray), CompressionMode.Decompress))
                 {
-                    len = gzip.Read(tempBuff, 0, tempBuff.Length);
+                    while ((read = gzip.Read(tempBuff, len, tempBuff.Length - len)) > 0) len += read;
                 }
 
                 decompressBuffer = new byte[len];

@@ -216,10 +216,12 @@ namespace DATACONNECTION
                 return( true );
             }
 
-            // A reply with fewer fields, or an item without "=", throws IndexOutOfRangeException
-            // instead of returning true. Fields parsed before the failure stay overwritten.
             string[] splitted = receiveText.Split('|');
             if ( splitted[0] != FsmCommand.GET_INFORMATION )
+            {
+                return( true );
+            }
+            if ( splitted.Length < 6 || Array.FindIndex( splitted, 1, item => item.IndexOf( '=' ) < 0 ) >= 0 )
             {
                 return( true );
             }
@@ -304,6 +306,10 @@ namespace DATACONNECTION
 
             string[] splitted = receiveText.Split('|');
             if ( splitted[0] != FsmCommand.GET_INFORMATION )
+            {
+                return( false );
+            }
+            if ( splitted.Length < 2 || splitted[1].IndexOf( '=' ) < 0 )
             {
                 return( false );
             }
@@ -505,13 +511,12 @@ namespace DATACONNECTION
 
         public static bool CheckNewDefinition(string version)
         {
-			// The lookup runs before the null test, so a null table throws here and the test never
-			// helps. The comparison is ordinal, as in VersionManager.
-			string parameterVersion = (string)parameterVersion_[modelName];
+			// The comparison is ordinal.
 			if (parameterVersion_ == null) 
             {
                 return ( false );
             }
+			string parameterVersion = (string)parameterVersion_[modelName];
             return ( String.CompareOrdinal( version, parameterVersion ) > 0 );
         }
 
@@ -568,8 +573,8 @@ namespace DATACONNECTION
             XmlAttribute attr;
 
 			// Create file information
-			string[] versionKeys = new string[parameterVersion_.Keys.Count];
-			parameterVersion_.Keys.CopyTo(versionKeys, 0);
+			string[] versionKeys = new string[tablesForAllModel_.Keys.Count];
+			tablesForAllModel_.Keys.CopyTo(versionKeys, 0);
 			Array.Sort(versionKeys);
 
 			foreach ( string key in versionKeys ) // S6x
@@ -637,9 +642,7 @@ namespace DATACONNECTION
             
 			{
 				string[] tableKeys = new string[tablesForAllModel_.Keys.Count];
-				// The key array is sized by the model tables but filled from the version keys. A
-				// version-only model from the file has no table and fails.
-				parameterVersion_.Keys.CopyTo(tableKeys, 0);
+				tablesForAllModel_.Keys.CopyTo(tableKeys, 0);
 				Array.Sort(tableKeys);
 
 				foreach (string key in tableKeys) // S62

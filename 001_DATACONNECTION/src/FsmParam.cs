@@ -131,6 +131,7 @@ namespace DATACONNECTION
             if (result == null || result.Equals("")) return true;
             string[] separatedAll = result.Split('|');
             if (separatedAll[0] != "=INF") return true;
+            if (separatedAll.Length < 6 || Array.FindIndex(separatedAll, 1, item => item.IndexOf('=') < 0) >= 0) return true;
 
             if (separatedAll[1].Split('=')[0] == "MODELNAME")
             {
@@ -200,7 +201,7 @@ namespace DATACONNECTION
                 }
 
                 separatedAll = result.Split('|');
-                if (separatedAll[0] != "=INF")
+                if (separatedAll[0] != "=INF" || separatedAll.Length < 2 || separatedAll[1].IndexOf('=') < 0)
                 {
                     return true;
                 }
@@ -230,7 +231,7 @@ namespace DATACONNECTION
             if (manual_result != null && manual_result != "")
             {
                 string[] bleAll = manual_result.Split('=');
-                currentSplicerinformation.manualVersion = bleAll[1];
+                currentSplicerinformation.manualVersion = (bleAll.Length > 1) ? bleAll[1] : "";
             }
             else
             {
@@ -255,6 +256,7 @@ namespace DATACONNECTION
 
             string[] separatedAll = response.Split('|');
             if (separatedAll[0] != "=INF") return false;
+            if (separatedAll.Length < 2 || separatedAll[1].IndexOf('=') < 0) return false;
 
             if (separatedAll[1].Split('=')[0] != "STATE") return false;
             if (separatedAll[1].Split('=')[1] != "READY") return false;
@@ -440,14 +442,14 @@ namespace DATACONNECTION
         public static bool CheckNewDefinition(string version)
         {
             if (parameterVersion_ == null) return false;
-            string parmVersion = (string)parameterVersion_[modelName];
+            string parmVersion = (string)parameterVersion_[modelName.Replace("80S", "70S")];
 
             return string.CompareOrdinal(version, parmVersion) > 0;
         }
 
         public static bool UpdateInitialValuesFromSplicer()
         {
-            Hashtable tables = (Hashtable)tablesForAllModel_[modelName];
+            Hashtable tables = (Hashtable)tablesForAllModel_[modelName.Replace("80S", "70S")];
             if (tables == null) return false;
 
             try
@@ -455,7 +457,7 @@ namespace DATACONNECTION
                 if (((ParameterCollection)tables["SPL"]).UpdateInitialValue()) throw new Exception();
                 if (((ParameterCollection)tables["HEAT"]).UpdateInitialValue()) throw new Exception();
 
-                parameterVersion_[modelName] = VersionManager.currentFirmwareVersion;
+                parameterVersion_[modelName.Replace("80S", "70S")] = VersionManager.currentFirmwareVersion;
             }
             catch
             {
@@ -479,8 +481,8 @@ namespace DATACONNECTION
 
             XmlAttribute attribute;
 
-            string[] modelNames = new string[parameterVersion_.Keys.Count];
-            parameterVersion_.Keys.CopyTo(modelNames, 0);
+            string[] modelNames = new string[tablesForAllModel_.Keys.Count];
+            tablesForAllModel_.Keys.CopyTo(modelNames, 0);
             Array.Sort(modelNames);
             foreach (string modelType in modelNames)
             {
@@ -544,7 +546,7 @@ namespace DATACONNECTION
             }
 
             string[] hashKeys = new string[tablesForAllModel_.Keys.Count];
-            parameterVersion_.Keys.CopyTo(hashKeys, 0);
+            tablesForAllModel_.Keys.CopyTo(hashKeys, 0);
             Array.Sort(hashKeys);
             foreach (string model in hashKeys)
             {

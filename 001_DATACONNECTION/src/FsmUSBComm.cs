@@ -89,7 +89,7 @@ namespace DATACONNECTION
 
             // 機器情報の取得 (数秒かかる) はこのスレッドで行う
             FsmParam.currentSplicerinformation.Clear();
-            bool attachmodel = !FsmParam.GetSplicerInformation() && FsmParam.parameterVersion_.ContainsKey(FsmParam.modelName);
+            bool attachmodel = !FsmParam.GetSplicerInformation() && FsmParam.parameterVersion_.ContainsKey(FsmParam.modelName.Replace("80S", "70S"));
             VersionManager.SetCurrentFirmwareVersion(FsmParam.firmVersion);
 
             RaiseFrom(watcher, () => { if (AttachUsbOnNormalMode != null) AttachUsbOnNormalMode(true, attachmodel); });

@@ -388,7 +388,7 @@ namespace DATACONNECTION
                 // A "~" in a stored initial value stands for a space, so a value made only of
                 // blanks survives the XML round trip. For example, "~~~" is read back as three
                 // spaces. CreateElement writes the same substitution in reverse.
-                if (InitialValue.FirstChild.Value.IndexOf("~") >= 0)
+                if (InitialValue.InnerText.IndexOf("~") >= 0)
                 {
                     initialValueTable_[InitialValue.Attributes["Mode"].Value] = InitialValue.FirstChild.Value.Replace("~", " ");
                 }
@@ -668,7 +668,7 @@ namespace DATACONNECTION
             foreach (string varray in keyAndValue.Split(';'))
             {
                 // ":"を含んでいれば
-                if (keyAndValue.IndexOf(':') >= 0)
+                if (varray.IndexOf(':') >= 0)
                 {
                     // モード定義、パラメータ定義、単位定義に分割
                     string[] valarray = varray.Split(':');
@@ -889,13 +889,13 @@ namespace DATACONNECTION
             }
 
             // ファイバタイプの判定
-            if (System.Array.IndexOf(visibleModes_, FsmParam.GetFiberTablesForAllModelINI(model)[mode]) >= 0)
+            if (System.Array.IndexOf(editableModes_, FsmParam.GetFiberTablesForAllModelINI(model)[mode]) >= 0)
             {
                 return true;
             }
 
             // ファイバタイプの判定
-            if (System.Array.IndexOf(visibleModes_, FsmParam.GetSleeveTablesForAllModelINI(model)[mode]) >= 0)
+            if (System.Array.IndexOf(editableModes_, FsmParam.GetSleeveTablesForAllModelINI(model)[mode]) >= 0)
             {
                 return true;
             }
@@ -1294,7 +1294,7 @@ namespace DATACONNECTION
             if (type == EnParamType.TYPE_ENUM)
             {
                 // row3の表示文字を返す
-                return valueArray[valueint];
+                return (valueArray != null && valueint >= 0 && valueint < valueArray.Length) ? valueArray[valueint] : value;
             }
 
             string valueString = null;
@@ -1596,9 +1596,11 @@ namespace DATACONNECTION
                 }
             }
 
-            // The target list is used without a null check. The first-pass check covered only the
-            // source list.
             valueArray = toCommand ? GetValueListEnglish(mode) : GetValueList(mode);
+            if (valueArray == null)
+            {
+                return text;
+            }
 
             if (type == EnParamType.TYPE_RELATIVE && valueArray.Length >= 4)
             {

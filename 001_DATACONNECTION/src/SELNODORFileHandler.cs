@@ -193,7 +193,8 @@ namespace DATACONNECTION
                     msSrc.Position = 0;
                     using (System.IO.Compression.GZipStream stream = new System.IO.Compression.GZipStream(msSrc, System.IO.Compression.CompressionMode.Decompress))
                     {
-                        int sizeRead = stream.Read(bufTemp, 0, bufTemp.Length);
+                        int sizeRead = 0, read;
+                        while ((read = stream.Read(bufTemp, sizeRead, bufTemp.Length - sizeRead)) > 0) sizeRead += read;
                         decompressed = new Byte[sizeRead];
                         Array.Copy(bufTemp, 0, decompressed, 0, sizeRead);
                     }

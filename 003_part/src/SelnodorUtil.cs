@@ -21,6 +21,11 @@ public class SelnodorUtil : IDisposable
         Marshal.FreeHGlobal((IntPtr)WorkBuf);
     }
 
+    ~SelnodorUtil()
+    {
+        lb();
+    }
+
     protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool t)
     {
         if(t)

@@ -175,6 +175,19 @@ namespace DataConnection.Tests
         }
 
         [Fact]
+        public void An80SIsServedByThe70SDefinitionsAndTheirRefreshIsSaved()
+        {
+            // a version of a model that has no definitions of its own is not saved again
+            File.WriteAllText(XMLTag.FILE_NAME, File.ReadAllText(XMLTag.FILE_NAME).Replace("Ver19R=", "Ver80S=\"01.00\" Ver19R="), XMLTag.CHAR_CODE);
+            Start();
+            PlugIn("80S");
+            Pump(() => Status.StartsWith(FsmText.LABEL_CONNECT));
+            Assert.True(PanelsEnabled);
+            Pump(() => File.ReadAllText(XMLTag.FILE_NAME).Contains("Ver70S=\"01.40\""));
+            Assert.DoesNotContain("Ver80S", File.ReadAllText(XMLTag.FILE_NAME));
+        }
+
+        [Fact]
         public void UnknownModelLeavesThePanelsDisabledAndUpgradeModeIsShown()
         {
             Start();

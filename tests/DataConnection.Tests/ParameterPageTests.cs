@@ -230,6 +230,18 @@ namespace DataConnection.Tests
         }
 
         [Fact]
+        public void AnEmptyInitialValueInTheSavedDefinitionsIsReadAsBlank()
+        {
+            TestEnvironment.StartFresh();
+            FileIO.CreateDirectory();
+            string shipped = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "definition.xml"));
+            File.WriteAllText(XMLTag.FILE_NAME, shipped.Replace(">~~~~~~~~</InitialValue>", "></InitialValue>"), XMLTag.CHAR_CODE);
+            FsmParam.DefineAllParametersFromFile();
+            // UTY row 2: Owner
+            Assert.Equal("        ", FsmParam.GetParameterTable("70S", FsmCommand.ID_UTILITY)[2].definition.GetInitial(null));
+        }
+
+        [Fact]
         public void ChangingTheSleeveOfAModeAsksAndResetsTheModeToThatSleevesInitialValues()
         {
             using (SplicerLink link = new SplicerLink("70S"))
