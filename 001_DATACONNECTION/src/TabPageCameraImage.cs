@@ -571,8 +571,8 @@ namespace DATACONNECTION
 
         private void backgrowndWokerDownload_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            // A false result is reported as the splicer not being ready.
-            if ((bool)e.Result == false)
+            // A failed worker or a false result is reported as the splicer not being ready.
+            if (e.Error != null || (bool)e.Result == false)
             {
                 FsmText.ShowErrorMessage(FsmText.ERROR_SPLICER_NOT_READY, "Data Connection");
             }
@@ -690,6 +690,14 @@ namespace DATACONNECTION
         private void InitializePicturePanel(Int32 index)
         {
             this.pnlPicture.Visible = false;
+            // The panels of the previous download are released with their pictures.
+            for (int i = this.pnlPicture.Controls.Count - 1; i >= 0; i--)
+            {
+                PicturePanel old = (PicturePanel)this.pnlPicture.Controls[i];
+                if (old.pictureX.Image != null) old.pictureX.Image.Dispose();
+                if (old.pictureY.Image != null) old.pictureY.Image.Dispose();
+                old.Dispose();
+            }
             this.pnlPicture.Controls.Clear();
             if (FsmParam.modelName.IndexOf("R") >= 0)
             {

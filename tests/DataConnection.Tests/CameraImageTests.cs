@@ -42,6 +42,21 @@ namespace DataConnection.Tests
                 numbers.Text = "1-x";
                 Assert.Equal(FsmText.ERROR_CANNOT_INPUT + "\"x\"", SplicerLink.MessageShownBy(download.PerformClick));
                 Assert.False(started);
+
+                // the next download releases the rows and pictures shown before
+                System.Drawing.Image shown = rows[0].pictureX.Image;
+                numbers.Text = "3";
+                ended = false;
+                download.PerformClick();
+                link.Pump(() => ended);
+                Assert.True(rows[0].IsDisposed);
+                Assert.Throws<System.ArgumentException>(() => shown.Width);
+
+                // an image request the splicer leaves unanswered ends the download with a message
+                link.Splicer.On("=MEM|SIMG-Y-", (text, raw) => null);
+                ended = false;
+                Assert.Equal(FsmText.ERROR_SPLICER_NOT_READY, SplicerLink.MessageShownBy(() => { download.PerformClick(); link.Pump(() => ended); }));
+                Assert.True(download.Enabled);
             }
         }
     }
