@@ -282,7 +282,7 @@ namespace DATACONNECTION
 
         private void txtBoxNo_KeyDown(object sender, KeyEventArgs e)
         {
-            if (IsTransferring)
+            if (IsTransferring || !btnDownload.Enabled)
             {
                 return;
             }
@@ -353,12 +353,12 @@ namespace DATACONNECTION
                     buf1 = buf[i].Split('-');
                     if (buf1.Length == 2)
                     {
-                        double num;
-                        if (!double.TryParse(buf1[0], out num))
+                        int num;
+                        if (!int.TryParse(buf1[0], out num))
                         {
                             errorMessage = FsmText.ERROR_INPUT;
                         } 
-                        else if (!double.TryParse(buf1[1], out num))
+                        else if (!int.TryParse(buf1[1], out num))
                         {
                             errorMessage = FsmText.ERROR_INPUT;
                         }
@@ -383,6 +383,10 @@ namespace DATACONNECTION
                                 errorMessage = FsmText.ERROR_INPUT;
                             }
                         }
+                    }
+                    else if (buf1.Length == 1 && !int.TryParse(buf1[0], out pSt[i]))
+                    {
+                        errorMessage = FsmText.ERROR_INPUT;
                     }
                     else if (buf1.Length == 1)
                     {
@@ -733,7 +737,7 @@ namespace DATACONNECTION
                 pnlSub[i] = new PicturePanel();
                 pnlSub[i].SuspendLayout();
 
-                pnlSub[i].Name = "pnl" + String.Format("00", i.ToString());
+                pnlSub[i].Name = "pnl" + String.Format("{0:00}", i);
                 pnlSub[i].TabIndex = 9;
                 pnlSub[i].Size = new Size(920 - 2, SUB_PANEL_HEIGHT);
                
