@@ -244,10 +244,9 @@ namespace DATACONNECTION
             lblImage.Location = new Point(-2, -2);
 
             lblImageX.Size = new Size(pictureSize.Width, 24);
-            // This uses pictureX.Width, not pictureSize, so on the first resize it sees the
-            // default PictureBox width. The layout only settles once the pictures have been given
-            // PICTURE_SIZE.
-            lblImageX.Location = new Point(pnlImages.Width / 2 - pictureX.Width - (MARGIN * 2), MARGIN / 2);
+            // This uses pictureSize, not pictureX.Width, so the first resize already sees the
+            // width the pictures are given below.
+            lblImageX.Location = new Point(pnlImages.Width / 2 - pictureSize.Width - (MARGIN * 2), MARGIN / 2);
             
             pictureX.Size = pictureSize;
             // GAP * 3/4 is evaluated left to right as 48 / 4, which gives 12 pixels.

@@ -675,9 +675,9 @@ namespace DATACONNECTION
 			lblImage.Location = new Point(-2, -2);
 
 			lblImageX.Size = new Size(pictureSize.Width, 24);
-			// This reads pictureX's width before it is reassigned below, so pictureX's right edge
-			// is 32 px left of center only from the second pass on.
-			lblImageX.Location = new Point(pnlImages.Width / 2 - pictureX.Width - 32, 8);
+			// This reads pictureSize, the width pictureX is given below, so pictureX's right edge
+			// is 32 px left of center from the first pass on.
+			lblImageX.Location = new Point(pnlImages.Width / 2 - pictureSize.Width - 32, 8);
 
 			pictureX.Size = pictureSize;
 			pictureX.Location = new Point(lblImageX.Left, lblImage.Bottom + 12);
@@ -1177,14 +1177,18 @@ namespace DATACONNECTION
 			try
 			{
 				// Both boxes are parsed on every change, so setting Start while End is still empty
-				// gives formatError_ true until End is filled. An empty or non-numeric box also
-				// sets it.
+				// gives formatError_ true until End is filled. An empty, non-numeric or too large
+				// box also sets it.
 				this.StartNumber_ = Int32.Parse(tbxStart.Text);
 				this.EndNumber_ = Int32.Parse(tbxEnd.Text);
 
 				this.formatError_ = false;
 			}
 			catch (FormatException)
+			{
+				this.formatError_ = true;
+			}
+			catch (OverflowException)
 			{
 				this.formatError_ = true;
 			}
