@@ -254,7 +254,7 @@ namespace DATACONNECTION
             // 
             // pbX07
             // 
-            this.pbX07.Location = new System.Drawing.Point(235, 37);
+            this.pbX07.Location = new System.Drawing.Point(11, 37);
             this.pbX07.Name = "pbX07";
             this.pbX07.Size = new System.Drawing.Size(210, 280);
             this.pbX07.TabIndex = 0;
@@ -262,7 +262,7 @@ namespace DATACONNECTION
             // 
             // pbY07
             // 
-            this.pbY07.Location = new System.Drawing.Point(11, 37);
+            this.pbY07.Location = new System.Drawing.Point(235, 37);
             this.pbY07.Name = "pbY07";
             this.pbY07.Size = new System.Drawing.Size(210, 280);
             this.pbY07.TabIndex = 2;
