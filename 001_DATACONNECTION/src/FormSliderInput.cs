@@ -263,7 +263,7 @@ namespace DATACONNECTION
 				return;
 			}
 
-			centerBar.Visible = false;
+			centerBar.Visible = true;
 			centerBar.Parent = this;
 			centerBar.BringToFront();
 			centerBar.AutoSize = false;
