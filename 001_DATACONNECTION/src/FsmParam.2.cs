@@ -506,13 +506,13 @@ namespace DATACONNECTION
         public static bool CheckNewDefinition(string version)
         {
 			// The lookup runs before the null test, so a null table throws here and the test never
-			// helps. The comparison is ordinal, as in VersionManager.
+			// helps.
 			string parameterVersion = (string)parameterVersion_[modelName];
 			if (parameterVersion_ == null) 
             {
                 return ( false );
             }
-            return ( String.CompareOrdinal( version, parameterVersion ) > 0 );
+            return ( VersionManager.CompareVersion( version, parameterVersion ) > 0 );
         }
 
         /// <summary>

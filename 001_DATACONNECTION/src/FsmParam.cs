@@ -104,7 +104,7 @@ namespace DATACONNECTION
             // plus モデルの最小バージョンは、PRODUCTION 1.30
             if (currentSplicerinformation.modelName == null || currentSplicerinformation.modelName == "")
             {
-                return ( 0 <= String.CompareOrdinal(VersionManager.currentFirmwareVersion, "01.30") );
+                return ( 0 <= VersionManager.CompareVersion(VersionManager.currentFirmwareVersion, "01.30") );
             }
             return ( currentSplicerinformation.modelName.Contains( "plus" ) );
         }
@@ -190,7 +190,7 @@ namespace DATACONNECTION
 
             if (((currentSplicerinformation.modelName == "70S") || (currentSplicerinformation.modelName == "80S")
                 || (currentSplicerinformation.modelName == "70Splus") || (currentSplicerinformation.modelName == "80Splus"))
-                && ((string.CompareOrdinal(currentSplicerinformation.firmwareVersion, "01.12") >= 0) && currentSplicerinformation.locale == "SOUTHASIA"))
+                && ((VersionManager.CompareVersion(currentSplicerinformation.firmwareVersion, "01.12") >= 0) && currentSplicerinformation.locale == "SOUTHASIA"))
             {
                 command = "=INF" + "|SOUTHASIALOCALE";
                 result = FsmUSBComm.SendTextAndReceiveText(command, 3000);
@@ -442,7 +442,7 @@ namespace DATACONNECTION
             if (parameterVersion_ == null) return false;
             string parmVersion = (string)parameterVersion_[modelName];
 
-            return string.CompareOrdinal(version, parmVersion) > 0;
+            return VersionManager.CompareVersion(version, parmVersion) > 0;
         }
 
         public static bool UpdateInitialValuesFromSplicer()

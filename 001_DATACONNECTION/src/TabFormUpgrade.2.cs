@@ -722,7 +722,7 @@ namespace DATACONNECTION
 			bool isDownloaded = false;
 			if (VersionManager.isNewerPcSoftwareFound)
 			{
-				if (!isFirstCheck_ || String.CompareOrdinal(VersionManager.lastPcApllicationVersion, IniFile.cancelVerPC.value) > 0)
+				if (!isFirstCheck_ || VersionManager.CompareVersion(VersionManager.lastPcApllicationVersion, IniFile.cancelVerPC.value) > 0)
 				{
 					IniFile.cancelVerPC.value = VersionManager.lastPcApllicationVersion;
 					RenewStatus(EnUpgradeState.STATE_UPDATE_PC_SOFTWARE);
@@ -735,7 +735,7 @@ namespace DATACONNECTION
 			else if (isFirstCheck_
 				&& IniFile.cancelVerSplicer.value != ""
 				&& cbxStartupCheck.Checked
-				&& String.CompareOrdinal(VersionManager.lastFirmwareVersion, IniFile.cancelVerSplicer.value) > 0)
+				&& VersionManager.CompareVersion(VersionManager.lastFirmwareVersion, IniFile.cancelVerSplicer.value) > 0)
 			{
 				IniFile.cancelVerSplicer.value = VersionManager.lastFirmwareVersion;
 				isDownloaded = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_61S);
@@ -1233,7 +1233,7 @@ namespace DATACONNECTION
 					return;
 				}
 			}
-			if (!isVersionConfirmed_ && String.CompareOrdinal(pcug_.newFirmwareVersion, VersionManager.currentFirmwareVersion) <= 0)
+			if (!isVersionConfirmed_ && VersionManager.CompareVersion(pcug_.newFirmwareVersion, VersionManager.currentFirmwareVersion) <= 0)
 			{
 				if (RenewStatus(EnUpgradeState.STATE_WAIT_USER_INPUT))
 				{

@@ -1019,7 +1019,7 @@ namespace DATACONNECTION{
         
             Boolean isUpdated = false;
             if( VersionManager.isNewerPcSoftwareFound ){
-                if( !isFirstCheck_ || String.CompareOrdinal( VersionManager.lastPcApllicationVersion, IniFile.cancelVerPC.value ) > 0 ){
+                if( !isFirstCheck_ || VersionManager.CompareVersion( VersionManager.lastPcApllicationVersion, IniFile.cancelVerPC.value ) > 0 ){
                     IniFile.cancelVerPC.value = VersionManager.lastPcApllicationVersion;
                     RenewStatus( EnUpgradeState.STATE_UPDATE_PC_SOFTWARE );
                     if( FsmText.ShowQuestionMessage( FsmText.MESSAGE_UPDATE_ITSSELF , FsmText.MESSAGE_NEW_PC_APPLICATION_FOUND)){
@@ -1029,7 +1029,7 @@ namespace DATACONNECTION{
                 }
             }
             else if( isFirstCheck_ ){
-                if(IniFile.cancelVer70S.value != "" && !FsmParam.IsPlus() && cbxStartupCheck70S.Checked && String.CompareOrdinal(VersionManager.lastFirmwareVersion(true), IniFile.cancelVer70S.value) > 0) {
+                if(IniFile.cancelVer70S.value != "" && !FsmParam.IsPlus() && cbxStartupCheck70S.Checked && VersionManager.CompareVersion(VersionManager.lastFirmwareVersion(true), IniFile.cancelVer70S.value) > 0) {
                     IniFile.cancelVer70S.value = VersionManager.lastFirmwareVersion(true);
                     isUpdated = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_70S);
                     if(isUpdated == true) {
@@ -1037,7 +1037,7 @@ namespace DATACONNECTION{
                         return;
                     }
                 }
-                if(IniFile.cancelVer70R.value != "" && !FsmParam.IsPlus() && cbxStartupCheck70R.Checked && String.CompareOrdinal(VersionManager.lastFirmwareVersion(false), IniFile.cancelVer70R.value) > 0) {
+                if(IniFile.cancelVer70R.value != "" && !FsmParam.IsPlus() && cbxStartupCheck70R.Checked && VersionManager.CompareVersion(VersionManager.lastFirmwareVersion(false), IniFile.cancelVer70R.value) > 0) {
                     IniFile.cancelVer70R.value = VersionManager.lastFirmwareVersion(false);
                     isUpdated = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_70R);
                     if(isUpdated == true) {
@@ -1045,7 +1045,7 @@ namespace DATACONNECTION{
                         return;
                     }
                 }
-                if(IniFile.cancelVer70Sp.value != "" && FsmParam.IsPlus() && cbxStartupCheck70Sp.Checked && String.CompareOrdinal(VersionManager.lastFirmwareVersion(true), IniFile.cancelVer70Sp.value) > 0) {
+                if(IniFile.cancelVer70Sp.value != "" && FsmParam.IsPlus() && cbxStartupCheck70Sp.Checked && VersionManager.CompareVersion(VersionManager.lastFirmwareVersion(true), IniFile.cancelVer70Sp.value) > 0) {
                     IniFile.cancelVer70Sp.value = VersionManager.lastFirmwareVersion(true);
                     isUpdated = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_70SP);
                     if(isUpdated == true) {
@@ -1053,7 +1053,7 @@ namespace DATACONNECTION{
                         return;
                     }
                 }
-                if(IniFile.cancelVer70Rp.value != "" && FsmParam.IsPlus() && cbxStartupCheck70Rp.Checked && String.CompareOrdinal(VersionManager.lastFirmwareVersion(false), IniFile.cancelVer70Rp.value) > 0) {
+                if(IniFile.cancelVer70Rp.value != "" && FsmParam.IsPlus() && cbxStartupCheck70Rp.Checked && VersionManager.CompareVersion(VersionManager.lastFirmwareVersion(false), IniFile.cancelVer70Rp.value) > 0) {
                     IniFile.cancelVer70Rp.value = VersionManager.lastFirmwareVersion(false);
                     isUpdated = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_70RP);
                 }
@@ -1526,7 +1526,7 @@ namespace DATACONNECTION{
             {
                 String version_limit = "01.30";
 
-                if( String.CompareOrdinal( pcug_.newFirmwareVersion , version_limit ) < 0 && !FsmParam.IsPlus()) {
+                if( VersionManager.CompareVersion( pcug_.newFirmwareVersion , version_limit ) < 0 && !FsmParam.IsPlus()) {
                   FsmText.ShowErrorMessage( FsmText.ERROR_VERSION_NOT_AVAILABLE, "Data Connection" );
                   RenewStatus( EnUpgradeState.STATE_IDLE );
                   return;
@@ -1551,8 +1551,8 @@ namespace DATACONNECTION{
 
             //isOldFjuFile_:true:旧版本のFJUファイル false:使用中の機種とデータの機種が違っていた場合
             if( isOldFjuFile_ ){
-                if((String.CompareOrdinal( pcug_.newFirmwareVersion , "01.30" ) < 0 && String.CompareOrdinal( VersionManager.currentFirmwareVersion, "01.30" ) >= 0) ||
-                    (String.CompareOrdinal( pcug_.newFirmwareVersion , "01.30" ) >= 0 && String.CompareOrdinal( VersionManager.currentFirmwareVersion, "01.30" ) < 0)){
+                if((VersionManager.CompareVersion( pcug_.newFirmwareVersion , "01.30" ) < 0 && VersionManager.CompareVersion( VersionManager.currentFirmwareVersion, "01.30" ) >= 0) ||
+                    (VersionManager.CompareVersion( pcug_.newFirmwareVersion , "01.30" ) >= 0 && VersionManager.CompareVersion( VersionManager.currentFirmwareVersion, "01.30" ) < 0)){
                     if( CurrentConfig.userType_ != CurrentConfig.EnUserType.USER_AGENT ){
                         FsmText.ShowErrorMessage( FsmText.ERROR_DIFFERENT_MODEL , "Data Connection");
                         RenewStatus( EnUpgradeState.STATE_IDLE );
@@ -1579,7 +1579,7 @@ namespace DATACONNECTION{
 
 
             isUpgade_ = false;
-            if( !isVersionConfirmed_ && String.CompareOrdinal( pcug_.newFirmwareVersion, VersionManager.currentFirmwareVersion ) <= 0 ){
+            if( !isVersionConfirmed_ && VersionManager.CompareVersion( pcug_.newFirmwareVersion, VersionManager.currentFirmwareVersion ) <= 0 ){
                 if( RenewStatus( EnUpgradeState.STATE_WAIT_USER_INPUT ) ){
                     FsmText.ShowErrorMessage( FsmText.ERROR_USB_CONNECTION , "Data Connection");
                     return;
@@ -1599,8 +1599,8 @@ namespace DATACONNECTION{
                     String manualVer = FsmParam.currentSplicerinformation.manualVersion;
                     String bleVer = FsmParam.currentSplicerinformation.BLEVersion;
 
-                    if(manualVer != "" &&  Pcug.FileGuideVersion.CompareTo(manualVer) <= 0 
-                         && Pcug.BLEModuleVersion.CompareTo(bleVer) <= 0)
+                    if(manualVer != "" &&  VersionManager.CompareVersion(Pcug.FileGuideVersion, manualVer) <= 0 
+                         && VersionManager.CompareVersion(Pcug.BLEModuleVersion, bleVer) <= 0)
                     {
                         FsmText.ShowInformationMessage( FsmText.MESSAGE_COMPARE_VERSION( pcug_.newFirmwareVersion, VersionManager.currentFirmwareVersion ) , "Data Connection");
                         RenewStatus( EnUpgradeState.STATE_IDLE );

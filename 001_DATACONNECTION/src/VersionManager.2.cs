@@ -34,9 +34,7 @@ namespace DATACONNECTION
 				}
 				else
 				{
-					// The versions are compared ordinally as text, not as numbers, so "10.0" sorts
-					// before "9.0". Version strings need the same width for the test to hold.
-					return( string.CompareOrdinal(latestPcSoftware_.version, currentPcSoftwareVersion) > 0 );
+					return( CompareVersion(latestPcSoftware_.version, currentPcSoftwareVersion) > 0 );
 				}
 			}
         }
@@ -46,7 +44,7 @@ namespace DATACONNECTION
             // A null or empty current version never counts as older, so nothing is reported as
             // newer until the device version is known.
             get{ return( latestFirmware_.isChecked ?
-                ( ( currentFirmwareVersion == null || currentFirmwareVersion.Equals("") ) ? false : ( String.CompareOrdinal( latestFirmware_.version, currentFirmwareVersion ) > 0 ) ):
+                ( ( currentFirmwareVersion == null || currentFirmwareVersion.Equals("") ) ? false : ( CompareVersion( latestFirmware_.version, currentFirmwareVersion ) > 0 ) ):
                 false); }
         }
 
@@ -169,6 +167,17 @@ namespace DATACONNECTION
                 ShowUpdateInformation( infoFirmware );
                 return ( false );
             }
+        }
+
+        // Compares two versions part by part as numbers ("01.100" is newer than "01.40"); versions that are not numbers are compared as text
+        public static int CompareVersion( string version1, string version2 )
+        {
+            Version number1, number2;
+            if ( Version.TryParse( version1, out number1 ) && Version.TryParse( version2, out number2 ) )
+            {
+                return ( number1.CompareTo( number2 ) );
+            }
+            return ( String.CompareOrdinal( version1, version2 ) );
         }
 
         public static void SetCurrentFirmwareVersion( string version )

@@ -197,7 +197,7 @@ namespace DATACONNECTION
         {
             get
             {
-                return (latestPcSoftware_.isChecked && string.CompareOrdinal(latestPcSoftware_.version, currentPcSoftwareVersion) > 0);
+                return (latestPcSoftware_.isChecked && CompareVersion(latestPcSoftware_.version, currentPcSoftwareVersion) > 0);
             }
         }
         
@@ -241,12 +241,12 @@ namespace DATACONNECTION
                 }
                 bool FwVeryfied;
                 // serverに置いてあるFWのVerが、対象となるspliceのFWVerより新しい？
-                FwVeryfied = (string.CompareOrdinal(uI.version, currentFirmwareVersion) > 0);
+                FwVeryfied = (CompareVersion(uI.version, currentFirmwareVersion) > 0);
 
                 bool BleVeryfied;
                 bool ManualVeryfied;
-                BleVeryfied = (string.CompareOrdinal(uI.versionBLE, FsmParam.currentSplicerinformation.BLEVersion) > 0);
-                ManualVeryfied = (string.CompareOrdinal(uI.versionGuide, FsmParam.currentSplicerinformation.manualVersion) > 0);
+                BleVeryfied = (CompareVersion(uI.versionBLE, FsmParam.currentSplicerinformation.BLEVersion) > 0);
+                ManualVeryfied = (CompareVersion(uI.versionGuide, FsmParam.currentSplicerinformation.manualVersion) > 0);
 
                 FirmwareIsNewer = FwVeryfied;
 
@@ -443,6 +443,17 @@ namespace DATACONNECTION
             ShowUpdateInformation(infoFirmware70S, infoFirmware70R, infoFirmware70Sp, infoFirmware70Rp);
 
             return false;
+        }
+
+        // Compares two versions part by part as numbers ("01.100" is newer than "01.40"); versions that are not numbers are compared as text
+        public static int CompareVersion(string version1, string version2)
+        {
+            Version number1, number2;
+            if (Version.TryParse(version1, out number1) && Version.TryParse(version2, out number2))
+            {
+                return number1.CompareTo(number2);
+            }
+            return string.CompareOrdinal(version1, version2);
         }
 
         public static void SetCurrentFirmwareVersion(string version)

@@ -81,9 +81,12 @@ namespace DataConnection.Tests
             Assert.Empty(ui.messages);
         }
 
-        [Fact]
-        public void StartupCheckAnnouncesANewerFirmwareOnceAndClosesAgain()
+        [Theory]
+        [InlineData("01.50")]
+        [InlineData("01.100")]   // a part with more digits than the splicer's 01.40
+        public void StartupCheckAnnouncesANewerFirmwareOnceAndClosesAgain(string firmware)
         {
+            ui.server.FirmwareVersion = firmware;
             IniFile.cancelVer70S.value = IniFile.cancelVer70R.value = IniFile.cancelVer70Sp.value = IniFile.cancelVer70Rp.value = "";
             splicer_ = ui.PlugIn("70S");
             Assert.Equal("01.40", IniFile.cancelVer70S.value);   // its firmware
@@ -97,16 +100,19 @@ namespace DataConnection.Tests
             ui.WaitFor(() => ui.closed == 2);
 
             Assert.Equal(new[] { FsmText.MESSAGE_NEW_FIRMWARE_FOUND_AND_ASK(FsmText.LABEL_MODEL_70S) }, ui.messages);
-            Assert.Equal("01.50", IniFile.cancelVer70S.value);
+            Assert.Equal(firmware, IniFile.cancelVer70S.value);
         }
 
-        [Fact]
-        public void AcceptedPcSoftwareUpdateStartsAutoUpdateAndClosesOnceAndTheNextStartClearsTheSection()
+        [Theory]
+        [InlineData("9.0.0", null)]
+        [InlineData("10.0.0", "9.0.0")]   // a part with more digits than the version announced before
+        public void AcceptedPcSoftwareUpdateStartsAutoUpdateAndClosesOnceAndTheNextStartClearsTheSection(string pc, string announced)
         {
             string record = FileIO.ELNOZO_DIRECTORY + @"\AutoUpdate.log";
             string leftOver = FileIO.ELNOZO_DIRECTORY + @"\DataConnection.exe";
-            ui.server.PcVersion = "9.0.0";
-            IniFile.cancelVerPC.value = Application.ProductVersion;
+            File.Delete(record);
+            ui.server.PcVersion = pc;
+            IniFile.cancelVerPC.value = announced ?? Application.ProductVersion;
             IniFile.NoCheckOnBoot.value = false;
 
             StartupCheckStart();
@@ -115,8 +121,8 @@ namespace DataConnection.Tests
             Assert.Equal(1, ui.closed);
             Assert.True(IniFile.backup_.value);
             string[] asked = File.ReadAllLines(record)[0].Split('\t');
-            Assert.Contains("Version=900", asked);
-            Assert.Contains("DownInfo=DataConnection_9.0.0.selnodor", asked);
+            Assert.Contains("Version=" + pc.Replace(".", ""), asked);
+            Assert.Contains("DownInfo=DataConnection_" + pc + ".selnodor", asked);
 
             // the next start: FormMain's Load cleans up after the update, then the tab checks
             File.WriteAllText(leftOver, "");

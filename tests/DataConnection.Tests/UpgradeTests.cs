@@ -87,16 +87,22 @@ namespace DataConnection.Tests
             Assert.Equal("01.40", splicer.firmwareVersion);
         }
 
-        [Fact]
-        public void DownloadAndUpgradeFetchesTheAnnouncedFirmware()
+        [Theory]
+        [InlineData("01.60")]
+        [InlineData("01.100")]   // a part with more digits than the splicer's 01.40
+        public void DownloadAndUpgradeFetchesTheAnnouncedFirmware(string firmware)
         {
             Splicer splicer = PlugIn("70S+");
-            ui.server.FirmwareVersion = "01.60";
+            ui.server.FirmwareVersion = firmware;
+            foreach (FieldInfo latest in typeof(VersionManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+            {
+                if (latest.FieldType == typeof(VersionManager.StUpdateInformation)) latest.SetValue(null, null);   // nothing fetched yet, as at a start
+            }
 
             ui.Click(ui.DownloadButton);
 
-            ui.WaitFor(() => FsmParam.firmVersion == "01.60" && !FsmUSBComm.isUpgradeMode);
-            Assert.Equal("01.60", splicer.firmwareVersion);
+            ui.WaitFor(() => FsmParam.firmVersion == firmware && !FsmUSBComm.isUpgradeMode);
+            Assert.Equal(firmware, splicer.firmwareVersion);
             Assert.Contains(FsmText.MESSAGE_UPDATE_SUCCEED_AND_RESTART, ui.messages);
         }
 
