@@ -705,7 +705,7 @@ namespace DATACONNECTION
 		}
 		private void GetUpdateInformationAsync(object sender, DoWorkEventArgs e)
 		{
-			RenewStatus(EnUpgradeState.STATE_GETTING_INFORMATION);
+			this.Invoke(new DelTouchControl(delegate { RenewStatus(EnUpgradeState.STATE_GETTING_INFORMATION); }));
 			bool isConnectionError = VersionManager.GetUpdateInformation(urlUpdateInformation);
 			if (isErrorMessageEnable_)
 			{
@@ -715,7 +715,7 @@ namespace DATACONNECTION
 				}
 			}
 			isErrorMessageEnable_ = false;
-			RenewStatus(EnUpgradeState.STATE_IDLE);
+			this.Invoke(new DelTouchControl(delegate { RenewStatus(EnUpgradeState.STATE_IDLE); }));
 		}
 		private void AfterGettingUpdateInformation(object sender, RunWorkerCompletedEventArgs e)
 		{
@@ -741,7 +741,7 @@ namespace DATACONNECTION
 				isDownloaded = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_61S);
 				if (isDownloaded)
 				{
-					RenewStatus(EnUpgradeState.STATE_IDLE);
+					RenewStatus();
 					return;
 				}
 			}

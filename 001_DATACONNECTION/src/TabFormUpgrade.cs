@@ -1004,7 +1004,7 @@ namespace DATACONNECTION{
         }
 
         private void GetUpdateInformationAsync( Object sender, DoWorkEventArgs e ){
-            RenewStatus( EnUpgradeState.STATE_GETTING_INFORMATION );
+            this.Invoke( new DelTouchControl( delegate{ RenewStatus( EnUpgradeState.STATE_GETTING_INFORMATION ); } ) );
             Boolean isFailed = VersionManager.GetUpdateInformation( urlUpdateInformation );
             if( isErrorMessageEnable_ ){
                 if( isFailed ){
@@ -1012,7 +1012,7 @@ namespace DATACONNECTION{
                 }
             }
             isErrorMessageEnable_ = false;
-            RenewStatus( EnUpgradeState.STATE_IDLE );
+            this.Invoke( new DelTouchControl( delegate{ RenewStatus( EnUpgradeState.STATE_IDLE ); } ) );
         }
 
         private void AfterGettingUpdateInformation( Object sender, RunWorkerCompletedEventArgs e ){
@@ -1033,7 +1033,7 @@ namespace DATACONNECTION{
                     IniFile.cancelVer70S.value = VersionManager.lastFirmwareVersion(true);
                     isUpdated = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_70S);
                     if(isUpdated == true) {
-                        RenewStatus(EnUpgradeState.STATE_IDLE);
+                        RenewStatus();
                         return;
                     }
                 }
@@ -1041,7 +1041,7 @@ namespace DATACONNECTION{
                     IniFile.cancelVer70R.value = VersionManager.lastFirmwareVersion(false);
                     isUpdated = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_70R);
                     if(isUpdated == true) {
-                        RenewStatus(EnUpgradeState.STATE_IDLE);
+                        RenewStatus();
                         return;
                     }
                 }
@@ -1049,13 +1049,17 @@ namespace DATACONNECTION{
                     IniFile.cancelVer70Sp.value = VersionManager.lastFirmwareVersion(true);
                     isUpdated = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_70SP);
                     if(isUpdated == true) {
-                        RenewStatus(EnUpgradeState.STATE_IDLE);
+                        RenewStatus();
                         return;
                     }
                 }
                 if(IniFile.cancelVer70Rp.value != "" && FsmParam.IsPlus() && cbxStartupCheck70Rp.Checked && VersionManager.CompareVersion(VersionManager.lastFirmwareVersion(false), IniFile.cancelVer70Rp.value) > 0) {
                     IniFile.cancelVer70Rp.value = VersionManager.lastFirmwareVersion(false);
                     isUpdated = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_70RP);
+                    if(isUpdated == true) {
+                        RenewStatus();
+                        return;
+                    }
                 }
             }
             RenewStatus( EnUpgradeState.STATE_IDLE );
