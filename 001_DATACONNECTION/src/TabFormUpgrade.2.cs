@@ -934,7 +934,7 @@ namespace DATACONNECTION
 			this.Invoke(ccLocal, true);
 			if (StartAutoUpdate())
 			{
-				this.Invoke(ccLocal, true);
+				this.Invoke(ccLocal, false);
 			    FsmText.ShowInformationMessage(FsmText.MESSAGE_UPDATE_CANCELED, "Data Connection");
 			    if (isStartUp)
 			    {
@@ -1025,7 +1025,7 @@ namespace DATACONNECTION
 					RenewStatus(EnUpgradeState.STATE_IDLE);
 					return;
 				}
-				IniFile.cancelVerPC.value = VersionManager.latestPcSoftware.date;
+				IniFile.cancelVerPC.value = VersionManager.latestPcSoftware.version;
 				if (UpdatePcSoftware())
 				{
 					RenewStatus(EnUpgradeState.STATE_IDLE);

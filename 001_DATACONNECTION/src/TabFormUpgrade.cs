@@ -1314,7 +1314,7 @@ namespace DATACONNECTION{
             Action<Boolean> act = delegate(Boolean isBackUp){IniFile.backup_.value = isBackUp;};
             this.Invoke( act , true );
             if( StartAutoUpdate() ){
-                this.Invoke( act , true );
+                this.Invoke( act , false );
                 FsmText.ShowInformationMessage( FsmText.MESSAGE_UPDATE_CANCELED , "Data Connection");
                 if( isStartUp ){
                     CloseMainForm();
@@ -1388,7 +1388,7 @@ namespace DATACONNECTION{
                     RenewStatus( EnUpgradeState.STATE_IDLE );
                     return;
                 }
-                IniFile.cancelVerPC.value = VersionManager.latestPcSoftware.date;
+                IniFile.cancelVerPC.value = VersionManager.latestPcSoftware.version;
                 if( UpdatePcSoftware() ){
                     RenewStatus( EnUpgradeState.STATE_IDLE );
                     return;
