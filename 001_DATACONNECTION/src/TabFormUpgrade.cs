@@ -1283,7 +1283,7 @@ namespace DATACONNECTION{
             }
             else
             {
-                if((cbxStartupCheck70S.Checked == false && cbxStartupCheck70R.Checked == false) || (cbxStartupCheck70Sp.Checked == false && cbxStartupCheck70Rp.Checked == false))
+                if((cbxStartupCheck70S.Checked == false && cbxStartupCheck70R.Checked == false) && (cbxStartupCheck70Sp.Checked == false && cbxStartupCheck70Rp.Checked == false))
                 {
                     tempcheck = true;
                 }
