@@ -159,8 +159,16 @@ namespace DATACONNECTION
                     ShowUpdateInformation( infoFirmware );
                     return ( true );
                 }
-                // The result of PerseXML is ignored here. A firmware entry without date or version
-                // leaves isChecked false, and its fields may be only partly filled.
+                // A firmware entry without date or version (or none at all) leaves isChecked false:
+                // its fields may be only partly filled, so nothing of it is shown.
+                if ( !latestFirmware_.isChecked )
+                {
+                    infoFirmware.version    = NO_INFORMATION;
+                    infoFirmware.date       = FsmText.LABEL_RECEIVE_ERROR;
+                    infoFirmware.size       = NO_INFORMATION;
+                    ShowUpdateInformation( infoFirmware );
+                    return ( true );
+                }
                 infoFirmware.version    = latestFirmware_.version;
                 infoFirmware.date       = latestFirmware_.date;
                 infoFirmware.size       = latestFirmware_.fileSize;

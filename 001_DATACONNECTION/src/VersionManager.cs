@@ -335,11 +335,11 @@ namespace DATACONNECTION
 
         public static bool GetUpdateInformation(string xmlUrl)
         {
-            latestFirmware70S_.isChecked = false;
-            latestFirmware70R_.isChecked = false;
-            latestFirmware70Sp_.isChecked = false;
-            latestFirmware70Rp_.isChecked = false;
-            latestPcSoftware_.isChecked = false;
+            latestFirmware70S_ = new StUpdateInformation();
+            latestFirmware70R_ = new StUpdateInformation();
+            latestFirmware70Sp_ = new StUpdateInformation();
+            latestFirmware70Rp_ = new StUpdateInformation();
+            latestPcSoftware_ = new StUpdateInformation();
 
             XmlDocument document = new XmlDocument();
 
