@@ -143,7 +143,7 @@ namespace DATACONNECTION
             AddErrorInformation("FCSMotor Overrun", "FCSMotor Overrun", "FCS モータオーバーラン");
             AddErrorInformation("ZMotor Overrun", "ZMotor Overrun", "Z モータオーバーラン");
             AddErrorInformation("Cover FMotor Overrun", "Cover FMotor Overrun", "風防（前）モータオーバーラン");
-            AddErrorInformation("Cover RMotor Overrun", "Cover FRMotor Overrun", "風防（後）カバーモータオーバーラン");
+            AddErrorInformation("Cover RMotor Overrun", "Cover RMotor Overrun", "風防（後）カバーモータオーバーラン");
             AddErrorInformation("HeaterMotor Overrun", "HeaterMotor Overrun", "加熱器モータオーバーラン");
 
             AddErrorInformation("ZLMotor Trouble", "ZLMotor Trouble", "ZL モータ異常!");

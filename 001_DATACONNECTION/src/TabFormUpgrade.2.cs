@@ -1130,7 +1130,7 @@ namespace DATACONNECTION
 			isCautionConfirmed_ = false;
 			if (!FsmUSBComm.isAttached)
 			{
-				FsmText.ShowErrorMessage(FsmText.ERROR_SPLICER_NOT_READY, "Data Connection");
+				FsmText.ShowErrorMessage(FsmText.ERROR_SPLICER_NOT_CONNECTED, "Data Connection");
 				return;
 			}
 			if (FsmUSBComm.isTransferring)
@@ -1326,7 +1326,11 @@ namespace DATACONNECTION
 				RenewStatus( EnUpgradeState.STATE_IDLE );
 				return;
 			}
-			if (RenewStatus(EnUpgradeState.STATE_WRITING_ROM)) return;
+			if (RenewStatus(EnUpgradeState.STATE_WRITING_ROM))
+			{
+				FsmUSBComm.EndTransfer();
+				return;
+			}
 			bool isUpgradeFailure = pcug_.DoUpgrade();
 			FsmUSBComm.EndTransfer();
 			if (isUpgradeFailure)

@@ -1473,7 +1473,7 @@ namespace DATACONNECTION{
             isVersionConfirmed_   = false;
             isCautionConfirmed_   = false;
 
-            if( !FsmUSBComm.isAttached ){ FsmText.ShowErrorMessage( FsmText.ERROR_SPLICER_NOT_READY , "Data Connection");
+            if( !FsmUSBComm.isAttached ){ FsmText.ShowErrorMessage( FsmText.ERROR_SPLICER_NOT_CONNECTED , "Data Connection");
             return; }
             
             if( FsmUSBComm.isTransferring ){ FsmText.ShowErrorMessage( FsmText.ERROR_CONNECTION_BUSY , "Data Connection");
@@ -1763,7 +1763,7 @@ namespace DATACONNECTION{
             {
                 if(FsmUSBComm.StartTransfer()){ RenewStatus( EnUpgradeState.STATE_IDLE ); return; }
             
-                if( RenewStatus( EnUpgradeState.STATE_WRITING_ROM ) ){ return; }
+                if( RenewStatus( EnUpgradeState.STATE_WRITING_ROM ) ){ FsmUSBComm.EndTransfer(); return; }
 
                 Boolean upgradeError = pcug_.DoUpgrade();
                 FsmUSBComm.EndTransfer();
