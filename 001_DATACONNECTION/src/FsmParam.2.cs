@@ -511,13 +511,12 @@ namespace DATACONNECTION
 
         public static bool CheckNewDefinition(string version)
         {
-			// The comparison is ordinal.
 			if (parameterVersion_ == null) 
             {
                 return ( false );
             }
 			string parameterVersion = (string)parameterVersion_[modelName];
-            return ( String.CompareOrdinal( version, parameterVersion ) > 0 );
+            return ( VersionManager.CompareVersion( version, parameterVersion ) > 0 );
         }
 
         /// <summary>

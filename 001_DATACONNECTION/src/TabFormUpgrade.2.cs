@@ -705,7 +705,7 @@ namespace DATACONNECTION
 		}
 		private void GetUpdateInformationAsync(object sender, DoWorkEventArgs e)
 		{
-			RenewStatus(EnUpgradeState.STATE_GETTING_INFORMATION);
+			this.Invoke(new DelTouchControl(delegate { RenewStatus(EnUpgradeState.STATE_GETTING_INFORMATION); }));
 			bool isConnectionError = VersionManager.GetUpdateInformation(urlUpdateInformation);
 			if (isErrorMessageEnable_)
 			{
@@ -715,14 +715,14 @@ namespace DATACONNECTION
 				}
 			}
 			isErrorMessageEnable_ = false;
-			RenewStatus(EnUpgradeState.STATE_IDLE);
+			this.Invoke(new DelTouchControl(delegate { RenewStatus(EnUpgradeState.STATE_IDLE); }));
 		}
 		private void AfterGettingUpdateInformation(object sender, RunWorkerCompletedEventArgs e)
 		{
 			bool isDownloaded = false;
 			if (VersionManager.isNewerPcSoftwareFound)
 			{
-				if (!isFirstCheck_ || String.CompareOrdinal(VersionManager.lastPcApllicationVersion, IniFile.cancelVerPC.value) > 0)
+				if (!isFirstCheck_ || VersionManager.CompareVersion(VersionManager.lastPcApllicationVersion, IniFile.cancelVerPC.value) > 0)
 				{
 					IniFile.cancelVerPC.value = VersionManager.lastPcApllicationVersion;
 					RenewStatus(EnUpgradeState.STATE_UPDATE_PC_SOFTWARE);
@@ -735,13 +735,13 @@ namespace DATACONNECTION
 			else if (isFirstCheck_
 				&& IniFile.cancelVerSplicer.value != ""
 				&& cbxStartupCheck.Checked
-				&& String.CompareOrdinal(VersionManager.lastFirmwareVersion, IniFile.cancelVerSplicer.value) > 0)
+				&& VersionManager.CompareVersion(VersionManager.lastFirmwareVersion, IniFile.cancelVerSplicer.value) > 0)
 			{
 				IniFile.cancelVerSplicer.value = VersionManager.lastFirmwareVersion;
 				isDownloaded = StartDownloadAndUpgrade(FsmText.LABEL_MODEL_61S);
 				if (isDownloaded)
 				{
-					RenewStatus(EnUpgradeState.STATE_IDLE);
+					RenewStatus();
 					return;
 				}
 			}
@@ -934,7 +934,7 @@ namespace DATACONNECTION
 			this.Invoke(ccLocal, true);
 			if (StartAutoUpdate())
 			{
-				this.Invoke(ccLocal, true);
+				this.Invoke(ccLocal, false);
 			    FsmText.ShowInformationMessage(FsmText.MESSAGE_UPDATE_CANCELED, "Data Connection");
 			    if (isStartUp)
 			    {
@@ -1025,7 +1025,7 @@ namespace DATACONNECTION
 					RenewStatus(EnUpgradeState.STATE_IDLE);
 					return;
 				}
-				IniFile.cancelVerPC.value = VersionManager.latestPcSoftware.date;
+				IniFile.cancelVerPC.value = VersionManager.latestPcSoftware.version;
 				if (UpdatePcSoftware())
 				{
 					RenewStatus(EnUpgradeState.STATE_IDLE);
@@ -1130,7 +1130,7 @@ namespace DATACONNECTION
 			isCautionConfirmed_ = false;
 			if (!FsmUSBComm.isAttached)
 			{
-				FsmText.ShowErrorMessage(FsmText.ERROR_SPLICER_NOT_READY, "Data Connection");
+				FsmText.ShowErrorMessage(FsmText.ERROR_SPLICER_NOT_CONNECTED, "Data Connection");
 				return;
 			}
 			if (FsmUSBComm.isTransferring)
@@ -1233,7 +1233,7 @@ namespace DATACONNECTION
 					return;
 				}
 			}
-			if (!isVersionConfirmed_ && String.CompareOrdinal(pcug_.newFirmwareVersion, VersionManager.currentFirmwareVersion) <= 0)
+			if (!isVersionConfirmed_ && VersionManager.CompareVersion(pcug_.newFirmwareVersion, VersionManager.currentFirmwareVersion) <= 0)
 			{
 				if (RenewStatus(EnUpgradeState.STATE_WAIT_USER_INPUT))
 				{
@@ -1326,7 +1326,11 @@ namespace DATACONNECTION
 				RenewStatus( EnUpgradeState.STATE_IDLE );
 				return;
 			}
-			if (RenewStatus(EnUpgradeState.STATE_WRITING_ROM)) return;
+			if (RenewStatus(EnUpgradeState.STATE_WRITING_ROM))
+			{
+				FsmUSBComm.EndTransfer();
+				return;
+			}
 			bool isUpgradeFailure = pcug_.DoUpgrade();
 			FsmUSBComm.EndTransfer();
 			if (isUpgradeFailure)
