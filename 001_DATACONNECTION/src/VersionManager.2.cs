@@ -150,18 +150,11 @@ namespace DATACONNECTION
                             
                         }
                     }
+                    // A firmware entry without date or version (or none at all) leaves isChecked false:
+                    // its fields may be only partly filled, so it is shown as a receive error.
+                    if ( !latestFirmware_.isChecked ) throw new XmlException();
                 }
                 catch
-                {
-                    infoFirmware.version    = NO_INFORMATION;
-                    infoFirmware.date       = FsmText.LABEL_RECEIVE_ERROR;
-                    infoFirmware.size       = NO_INFORMATION;
-                    ShowUpdateInformation( infoFirmware );
-                    return ( true );
-                }
-                // A firmware entry without date or version (or none at all) leaves isChecked false:
-                // its fields may be only partly filled, so nothing of it is shown.
-                if ( !latestFirmware_.isChecked )
                 {
                     infoFirmware.version    = NO_INFORMATION;
                     infoFirmware.date       = FsmText.LABEL_RECEIVE_ERROR;
