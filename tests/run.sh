@@ -3,6 +3,8 @@
 # a test host of its own (the program's static state lives as long as the process).
 # Ends with the line "N passed, N failed".
 cd "$(dirname "$0")/.." || exit 1
+# one X server for the whole run, started once
+[ -n "$TESTS_UNDER_XVFB" ] || TESTS_UNDER_XVFB=1 exec xvfb-run -a tests/run.sh
 export MONO_IOMAP=all
 for project in $(find . -name '*.csproj' -not -path '*/bin/*' -not -path '*/obj/*' | sort); do
     dotnet build -nologo -v q "$project" || exit 1
@@ -15,7 +17,7 @@ run_class() {
     ended=0
     rm -f "$results/$1.trx"
     # a test that hangs ends its test host after five minutes
-    xvfb-run -a dotnet test --no-build tests/DataConnection.Tests --filter "FullyQualifiedName~DataConnection.Tests.$1." \
+    dotnet test --no-build tests/DataConnection.Tests --filter "FullyQualifiedName~DataConnection.Tests.$1." \
         --blame-hang-timeout 5m --blame-hang-dump-type none --logger "trx;LogFileName=$1.trx" --results-directory "$results" || ended=1
     counters=$(grep -o '<Counters [^>]*>' "$results/$1.trx" 2>/dev/null)
     p=$(echo "$counters" | sed -n 's/.* passed="\([0-9]*\)".*/\1/p')
