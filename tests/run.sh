@@ -3,8 +3,9 @@
 # a test host of its own (the program's static state lives as long as the process).
 # Ends with the line "N passed, N failed".
 cd "$(dirname "$0")/.." || exit 1
-# one X server for the whole run, started once
-[ -n "$TESTS_UNDER_XVFB" ] || TESTS_UNDER_XVFB=1 exec xvfb-run -a tests/run.sh
+# one X server for the whole run, started once; -noreset: a server that resets when its last client leaves
+# drops a connection made meanwhile (Mono's System.Drawing closes its own one just before WinForms opens its)
+[ -n "$TESTS_UNDER_XVFB" ] || TESTS_UNDER_XVFB=1 exec xvfb-run -a -s "-screen 0 1280x1024x24 -noreset" tests/run.sh
 export MONO_IOMAP=all
 for project in $(find . -name '*.csproj' -not -path '*/bin/*' -not -path '*/obj/*' | sort); do
     dotnet build -nologo -v q "$project" || exit 1
