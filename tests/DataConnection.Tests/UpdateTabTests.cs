@@ -34,10 +34,7 @@ namespace DataConnection.Tests
         {
             ui.answering = false;
             ui.server.PcVersion = "";
-            foreach (FieldInfo latest in typeof(VersionManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-            {
-                if (latest.FieldType == typeof(VersionManager.StUpdateInformation)) latest.SetValue(null, null);   // nothing fetched yet, as at a start
-            }
+            ui.ForgetUpdateInformation();
             ui.answerOk = true;
             IniFile.NoCheckOnBoot.value = true;
             SavedConfiguration.isStartUpCheckEnabled70S = false;

@@ -94,10 +94,7 @@ namespace DataConnection.Tests
         {
             Splicer splicer = PlugIn("70S+");
             ui.server.FirmwareVersion = firmware;
-            foreach (FieldInfo latest in typeof(VersionManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-            {
-                if (latest.FieldType == typeof(VersionManager.StUpdateInformation)) latest.SetValue(null, null);   // nothing fetched yet, as at a start
-            }
+            ui.ForgetUpdateInformation();
 
             ui.Click(ui.DownloadButton);
 
@@ -255,6 +252,15 @@ namespace DataConnection.Tests
             IAsyncResult call = host_.BeginInvoke(function);
             if (!call.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30))) throw new TimeoutException("the Update tab's window does not answer", failure_);
             return (T)host_.EndInvoke(call);
+        }
+
+        /// <summary>Nothing fetched from the update server yet, as at a start.</summary>
+        public void ForgetUpdateInformation()
+        {
+            foreach (FieldInfo latest in typeof(VersionManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+            {
+                if (latest.FieldType == typeof(VersionManager.StUpdateInformation)) latest.SetValue(null, null);
+            }
         }
 
         public void Click(Button button)
