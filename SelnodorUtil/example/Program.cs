@@ -1,6 +1,6 @@
 using System;
 
-// Example for part 3: create the work buffer, use it, dispose it (a second Dispose is safe).
+// Example: create the work buffer, use it, dispose it (a second Dispose is safe).
 class Program
 {
     static void Main()

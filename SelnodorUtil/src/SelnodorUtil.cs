@@ -16,19 +16,19 @@ public class SelnodorUtil : IDisposable
         WorkBuf = (int*)Marshal.AllocHGlobal(1152056);
     }
 
-    unsafe private void lb()
+    unsafe private void FreeWorkBuf()
     {
         Marshal.FreeHGlobal((IntPtr)WorkBuf);
     }
 
     ~SelnodorUtil()
     {
-        lb();
+        FreeWorkBuf();
     }
 
-    protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool t)
+    protected virtual unsafe void Dispose(bool disposing)
     {
-        if(t)
+        if(disposing)
         {
             Marshal.FreeHGlobal((IntPtr)WorkBuf);
             // Clearing the pointer keeps a second Dispose from freeing the block twice.
