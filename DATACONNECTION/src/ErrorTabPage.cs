@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
-using UsbServer;
+using UsbModule;
 
 namespace DATACONNECTION
 {

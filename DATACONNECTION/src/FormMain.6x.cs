@@ -11,7 +11,7 @@ using System.IO;
 using System.Diagnostics;
 
 
-using UsbCore;
+using UsbModule;
 
 namespace DATACONNECTION
 {

@@ -10,7 +10,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using Microsoft.Win32;
-using UsbLibrary;
+using UsbModule;
 
 namespace DATACONNECTION
 {
