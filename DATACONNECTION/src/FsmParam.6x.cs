@@ -201,15 +201,15 @@ namespace DATACONNECTION
 
         public static bool GetSplicerInformation()
         {
-            string splitter = FsmCommand.GET_INFORMATION;
-            splitter += "|" + FsmCommand.PARAMETER_MODEL_NAME;
-            splitter += "|" + FsmCommand.PARAMETER_FIRMWARE_VERSION;
-            splitter += "|" + FsmCommand.PARAMETER_SERIAL_NUMBER;
-            splitter += "|" + FsmCommand.PARAMETER_LOCALE;
-            splitter += "|" + FsmCommand.PARAMETER_BOARD_VERSION;
+            string command = FsmCommand.GET_INFORMATION;
+            command += "|" + FsmCommand.PARAMETER_MODEL_NAME;
+            command += "|" + FsmCommand.PARAMETER_FIRMWARE_VERSION;
+            command += "|" + FsmCommand.PARAMETER_SERIAL_NUMBER;
+            command += "|" + FsmCommand.PARAMETER_LOCALE;
+            command += "|" + FsmCommand.PARAMETER_BOARD_VERSION;
             // The request asks for five fields in a fixed order, and the reply is parsed by
             // position, not by key. A reply with a different order or fewer fields fails.
-            string receiveText = FsmUSBComm.SendTextAndReceiveText ( splitter, 3000 );
+            string receiveText = FsmUSBComm.SendTextAndReceiveText ( command, 3000 );
 
             if(receiveText == null || receiveText.Equals("") )
             {
@@ -265,12 +265,12 @@ namespace DATACONNECTION
                 
             if ( splitted[5].Split('=')[0] == FsmCommand.PARAMETER_BOARD_VERSION )
             {
-                string locale = splitted[5].Split('=')[1];
+                string boardVersion = splitted[5].Split('=')[1];
                 try
                 {
                     // The board version is read as hex. "80" gives 0x80 and is ASIC, "7F" is not.
                     // A value that isn't hex returns true.
-                    currentSplicerinformation.isAsic = ( Byte.Parse( locale, System.Globalization.NumberStyles.HexNumber ) >= FsmConstForPCUG.THRESHOLD_BOARD_ID ?
+                    currentSplicerinformation.isAsic = ( Byte.Parse( boardVersion, System.Globalization.NumberStyles.HexNumber ) >= FsmConstForPCUG.THRESHOLD_BOARD_ID ?
                         true : false );
                 }
                 catch
@@ -295,9 +295,9 @@ namespace DATACONNECTION
         /// </summary>
         public static bool CheckStatus()
         {
-            string splitter = FsmCommand.GET_INFORMATION;
-            splitter += "|" + FsmCommand.PARAMETER_STATE;
-            string receiveText = FsmUSBComm.SendTextAndReceiveText ( splitter, 3000 );
+            string command = FsmCommand.GET_INFORMATION;
+            command += "|" + FsmCommand.PARAMETER_STATE;
+            string receiveText = FsmUSBComm.SendTextAndReceiveText ( command, 3000 );
 
             if(receiveText == null || receiveText.Equals("") )
             {
@@ -363,15 +363,15 @@ namespace DATACONNECTION
 		{
 			// The three configuration buffers count as loaded only at exactly these sizes: 4096,
 			// 1024 and 5128 bytes.
-			if (SecretBytBuf == null || SecretBytBuf.Length != 4096)
+			if (SecretBytBuf == null || SecretBytBuf.Length != FsmConst.DATA_SIZE_SECRET)
 			{
 				return false;
 			}
-			if (FluidBytBuf == null || FluidBytBuf.Length != 1024)
+			if (FluidBytBuf == null || FluidBytBuf.Length != FsmConst.DATA_SIZE_FLUID)
 			{
 				return false;
 			}
-            if (LensCompData == null || LensCompData.Length != 5128)
+            if (LensCompData == null || LensCompData.Length != FsmConst.DATA_SIZE_LENS_COMP)
             {
                 return false;
             }
@@ -627,11 +627,11 @@ namespace DATACONNECTION
 					element.Attributes.Append(attr);
 
 					attr = document.CreateAttribute("Command");
-					string[] textElements = (string[])sleeveNamesAndCommandSet[key];
-					attr.Value = textElements[i];
+					string[] sleeveCommands = (string[])sleeveNamesAndCommandSet[key];
+					attr.Value = sleeveCommands[i];
 					element.Attributes.Append(attr);
 
-					XmlText textElement = document.CreateTextNode(GetSleeveTablesForAllModelINI(key)[textElements[i]].ToString());
+					XmlText textElement = document.CreateTextNode(GetSleeveTablesForAllModelINI(key)[sleeveCommands[i]].ToString());
 					element.AppendChild(textElement);
 
 					sleeveListElement.AppendChild(element);

@@ -175,8 +175,8 @@ namespace DATACONNECTION
                 string str_boardversion = separatedAll[5].Split('=')[1];
                 try
                 {
-                    currentSplicerinformation.isAsic = (byte.Parse(str_boardversion, NumberStyles.HexNumber) >= 0x80);
-                    currentSplicerinformation.isNewBord = (byte.Parse(str_boardversion, NumberStyles.HexNumber) >= 0x85);
+                    currentSplicerinformation.isAsic = (byte.Parse(str_boardversion, NumberStyles.HexNumber) >= FsmConstForPCUG.THRESHOLD_BOARD_ID);
+                    currentSplicerinformation.isNewBord = (byte.Parse(str_boardversion, NumberStyles.HexNumber) >= FsmConstForPCUG.THRESHOLD_NEW_BOARD_ID);
                     currentSplicerinformation.boardVersion = byte.Parse(str_boardversion, NumberStyles.HexNumber);
                 }
                 catch
@@ -230,8 +230,8 @@ namespace DATACONNECTION
             string manual_result = FsmUSBComm.SendTextAndReceiveText("?GETVERSION|GUIDEMESSAGE", 1000);
             if (manual_result != null && manual_result != "")
             {
-                string[] bleAll = manual_result.Split('=');
-                currentSplicerinformation.manualVersion = (bleAll.Length > 1) ? bleAll[1] : "";
+                string[] manualAll = manual_result.Split('=');
+                currentSplicerinformation.manualVersion = (manualAll.Length > 1) ? manualAll[1] : "";
             }
             else
             {
@@ -308,16 +308,16 @@ namespace DATACONNECTION
         /// </summary>
         public static bool IsConfigLoaded()
         {
-            if (SecretBytBuf == null || SecretBytBuf.Length != 4096)
+            if (SecretBytBuf == null || SecretBytBuf.Length != FsmConst.DATA_SIZE_SECRET)
                 return false;
-            if (FluidBytBuf == null || FluidBytBuf.Length != 1024)
+            if (FluidBytBuf == null || FluidBytBuf.Length != FsmConst.DATA_SIZE_FLUID)
                 return false;
 
             // LensCompData should be only loaded and existed if model is FSM-70S..
             if (!FsmParam.Is70S())
                 return true;
             
-            if (LensCompData == null || LensCompData.Length != 5128)
+            if (LensCompData == null || LensCompData.Length != FsmConst.DATA_SIZE_LENS_COMP)
                 return false;
             
             return true;

@@ -105,7 +105,7 @@ namespace DATACONNECTION
 
             bool isMultipleModel = (modelName_.IndexOf('R') >= 0) ? true : false;
 
-            string test_str = "";
+            string targetIdentifier = "";
             ParameterItem parmTarget = null;
 
             foreach (ParameterItem parm in parameters)
@@ -113,13 +113,13 @@ namespace DATACONNECTION
                 if (identifier == "SPL" && parm.definition.identifier == "FIBERTYPE")
                 {
                     parmTarget = parm;
-                    test_str = parm.definition.identifier;
+                    targetIdentifier = parm.definition.identifier;
                     break;
                 }
                 if (identifier == "HEAT" && parm.definition.identifier == "SLEEVETYPE")
                 {
                     parmTarget = parm;
-                    test_str = parm.definition.identifier;
+                    targetIdentifier = parm.definition.identifier;
                     break;
                 }
             }
@@ -129,22 +129,22 @@ namespace DATACONNECTION
             }
 
 
-            string[] tables = parmTarget.definition.GetValueListEnglish("MODE_DEFAULT");
+            string[] modes = parmTarget.definition.GetValueListEnglish("MODE_DEFAULT");
 
-            foreach (string table in tables)
+            foreach (string mode in modes)
             {
-                if (table == "BLANK")
+                if (mode == "BLANK")
                     continue;
 
-                if (isMultipleModel && test_str == "FIBERTYPE")
+                if (isMultipleModel && targetIdentifier == "FIBERTYPE")
                 {
                     if (FsmParam.locale == "JAPAN")
                     {
-                        if (table.IndexOf("MM") == 0) continue;	// exclude "MM"
+                        if (mode.IndexOf("MM") == 0) continue;	// exclude "MM"
                     }
                     else
                     {
-                        if (table.IndexOf("GI") == 0) continue;    // exclude "GI"
+                        if (mode.IndexOf("GI") == 0) continue;    // exclude "GI"
                     }
                 }
                 
@@ -153,14 +153,14 @@ namespace DATACONNECTION
                 {
                     if (isMultipleModel)
                     {
-                        commandToSplicer += System.Text.RegularExpressions.Regex.Replace(table, @"(\D*)(\d+)", "$1@$2");
+                        commandToSplicer += System.Text.RegularExpressions.Regex.Replace(mode, @"(\D*)(\d+)", "$1@$2");
                     }
                     else
                     {
-                        commandToSplicer += table;
+                        commandToSplicer += mode;
                     }
                 }
-                if (identifier == "HEAT") commandToSplicer += System.Text.RegularExpressions.Regex.Replace(table, @"([0-9]{1,3})mm", "$1MM");
+                if (identifier == "HEAT") commandToSplicer += System.Text.RegularExpressions.Regex.Replace(mode, @"([0-9]{1,3})mm", "$1MM");
 
                 string result = FsmUSBComm.SendTextAndReceiveText(commandToSplicer, 5000);
 
@@ -182,7 +182,7 @@ namespace DATACONNECTION
                         {
                             if (this.parameters[i].definition.identifier == parmID.ToUpper())
                             {
-                                this.parameters[i].definition.UpdateIntialValue(table, parmValue);
+                                this.parameters[i].definition.UpdateIntialValue(mode, parmValue);
                             }
                         }
                     }

@@ -275,37 +275,37 @@ namespace DATACONNECTION
         {
             // Uses the private parameterless constructor so that each field can be copied directly
             // without parsing XML.
-            ParameterDefinition user = new ParameterDefinition();
-            user.decimalPoint_ = this.decimalPoint_;
+            ParameterDefinition copy = new ParameterDefinition();
+            copy.decimalPoint_ = this.decimalPoint_;
             if (this.editableModes_ != null)
             {
-                user.editableModes_ = (string[])this.editableModes_.Clone();
+                copy.editableModes_ = (string[])this.editableModes_.Clone();
             }
             else
             {
-                user.editableModes_ = null;
+                copy.editableModes_ = null;
             }
-            user.identifier_ = this.identifier_;
-            user.increment_ = this.increment_;
+            copy.identifier_ = this.identifier_;
+            copy.increment_ = this.increment_;
             if (this.initialValueTable_ != null)
             {
                 // The arrays and tables are copied, so adding or removing keys on the copy does
                 // not touch this definition. The string values themselves are shared.
-                user.initialValueTable_ = (Hashtable)this.initialValueTable_.Clone();
+                copy.initialValueTable_ = (Hashtable)this.initialValueTable_.Clone();
             }
             else
             {
-                user.initialValueTable_ = null;
+                copy.initialValueTable_ = null;
             }
-            user.max_ = this.max_;
-            user.min_ = this.min_;
-            user.name_ = this.name_;
-            user.nameJp_ = this.nameJp_;
-            user.type_ = this.type_;
-            user.unit_ = this.unit_;
+            copy.max_ = this.max_;
+            copy.min_ = this.min_;
+            copy.name_ = this.name_;
+            copy.nameJp_ = this.nameJp_;
+            copy.type_ = this.type_;
+            copy.unit_ = this.unit_;
             if (this.valueListTable_ != null)
             {
-                user.valueListTable_ = (Hashtable)this.valueListTable_.Clone();
+                copy.valueListTable_ = (Hashtable)this.valueListTable_.Clone();
             }
             else
             {
@@ -313,21 +313,21 @@ namespace DATACONNECTION
             }
             if (this.valueListTableJp_ != null)
             {
-                user.valueListTableJp_ = (Hashtable)this.valueListTableJp_.Clone();
+                copy.valueListTableJp_ = (Hashtable)this.valueListTableJp_.Clone();
             }
             else
             {
-                user.valueListTableJp_ = null;
+                copy.valueListTableJp_ = null;
             }
             if (this.visibleModes_ != null)
             {
-                user.visibleModes_ = (string[])this.visibleModes_.Clone();
+                copy.visibleModes_ = (string[])this.visibleModes_.Clone();
             }
             else
             {
-                user.visibleModes_ = null;
+                copy.visibleModes_ = null;
             }
-            return user;
+            return copy;
         }
         #endregion
 
@@ -1174,7 +1174,7 @@ namespace DATACONNECTION
         }
 
         /// <summary>
-        /// 逆向工程
+        /// テキストをコマンドに変換する（ReplaceCommandToText の逆）
         /// </summary>
         /// <param name="text"></param>
         /// <param name="mode"></param>
@@ -1643,19 +1643,19 @@ namespace DATACONNECTION
                 for (int loop = 0; loop < valueArray.Length / 2; loop++)
                 {
                     //タイプ値を取得
-                    int standardCHC;
-                    if (!int.TryParse(valueArray[loop * 2], out standardCHC))
+                    int typeInt;
+                    if (!int.TryParse(valueArray[loop * 2], out typeInt))
                     {
-                        standardCHC = 5;
+                        typeInt = 5;
                     }
                     //表示文字の取得
-                    string standardCHCString = valueArray[loop * 2 + 1];
+                    string typeText = valueArray[loop * 2 + 1];
 
                     //タイプ値の記録
-                    if (valueint == standardCHC)
+                    if (valueint == typeInt)
                     {
                         //表示文字を記録
-                        text = standardCHCString;
+                        text = typeText;
                         checkFlag = true;
                         break;
                     }
