@@ -48,7 +48,7 @@ namespace DATACONNECTION
                 // Example: size 10, pattern 4 gives width 2 and remainder 2. The last 2 input
                 // bytes go reversed to the front, and the rest fill blocks of 4 in reverse column
                 // order.
-                int iWidth = (int)Decimal.Truncate(new Decimal((int)(iSize / pPattern)));
+                int iWidth = (int)Decimal.Truncate(new Decimal(iSize / pPattern));
                 Int32 iRemain = iSize % pPattern;
 
                 Int32 iI, iJ;

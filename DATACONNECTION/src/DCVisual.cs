@@ -15,7 +15,7 @@ namespace DATACONNECTION
             static public readonly Size ADJUST_SIZE_PANEL = new Size(-4, -8);
             static public readonly Point ADJUST_LODATION_GRID = new Point(0, 56);
             static public readonly Size ADJUST_SIZE_GRID = new Size(2, 0);
-            static public readonly Point ADJUST_LODATION_BUTTON_PANEL = new Point(-2, -2);
+            static public readonly Point ADJUST_LODATION_BUTTON_PANEL = new Point(ADJUST_TAB_WIDTH, ADJUST_TAB_WIDTH);
             public const int ADJUST_TAB_WIDTH = -2;
             public const int TAB_HEIGHT = 24;
             static public readonly Size TAB_SIZE = new Size(160, TAB_HEIGHT - 2);

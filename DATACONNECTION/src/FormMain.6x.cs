@@ -233,13 +233,13 @@ namespace DATACONNECTION
             // Tab order follows the order of these calls. tabFormErrorReport is not created in
             // this constructor, so code that uses it checks for null first.
             this.tabFormLiveVideo = new TabFormLiveVideo();
-            this.AddMainPanelToTabPage((Form)this.tabFormLiveVideo);
+            this.AddMainPanelToTabPage(this.tabFormLiveVideo);
 
             this.tabFormMemory = new TabFormMemory();
-            this.AddMainPanelToTabPage((Form)this.tabFormMemory);
+            this.AddMainPanelToTabPage(this.tabFormMemory);
 
             this.tabFormParameter = new TabFormParameter();
-            this.AddMainPanelToTabPage((Form)this.tabFormParameter);
+            this.AddMainPanelToTabPage(this.tabFormParameter);
 
             // Both callbacks go through Invoke, so the upgrade tab may call them from a worker
             // thread.

@@ -430,8 +430,8 @@ namespace DATACONNECTION
                 string modelName = FsmParam.modelName;
                 string firmVersion = FsmParam.firmVersion;
                 string serialNum = FsmParam.serialNum;
-                string productVersion = FsmText.FormatSplicerInforomation(modelName, firmVersion, serialNum);
-                RenewStatus(FsmText.LABEL_CONNECT + "      " + productVersion, Color.Blue);
+                string splicerInformation = FsmText.FormatSplicerInforomation(modelName, firmVersion, serialNum);
+                RenewStatus(FsmText.LABEL_CONNECT + "      " + splicerInformation, Color.Blue);
 
                 // 接続時のタイマーを起動
                 attachTimer_.Start();

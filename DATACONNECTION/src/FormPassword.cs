@@ -77,7 +77,7 @@ namespace DATACONNECTION
             base.Dispose(disposing);
         }
 
-        #region WindowsRejik Windows Rejikdtla
+        #region Windows Form Designer generated code
 
         private void InitializeComponent()
         {
