@@ -235,8 +235,8 @@ namespace DATACONNECTION
 			btnMin.Text = definition.ReplaceValueToText(min_.ToString(), mode_);
 			// The panel is placed first because the buttons, the overlay and the bar are laid out
 			// from it.
-			pnlValue.Size = new System.Drawing.Size(80, 160);
-			pnlValue.Location = new System.Drawing.Point((lblName.Width - pnlValue.Width) / 2, 80);
+			pnlValue.Size = new System.Drawing.Size(DCVisual.InputForm.PANEL_WIDTH, DCVisual.InputForm.PANEL_HEIGHT);
+			pnlValue.Location = new System.Drawing.Point((lblName.Width - pnlValue.Width) / 2, DCVisual.InputForm.PANEL_TOP);
 			pnlValue.BackColor = DCVisual.InputForm.PANEL_COLOR;
 			
 			lblHide.Parent = this;
@@ -246,16 +246,16 @@ namespace DATACONNECTION
 			lblHide.BackColor = this.BackColor;
 			
 			btnMax.Parent = this;
-			btnMax.Size = new System.Drawing.Size(pnlValue.Width, 24);
+			btnMax.Size = new System.Drawing.Size(pnlValue.Width, DCVisual.InputForm.BUTTON_HEIGHT);
 			btnMax.Location = new System.Drawing.Point(pnlValue.Left, pnlValue.Top - btnMax.Height);
 			
 			btnMin.Parent = this;
-			btnMin.Size = new System.Drawing.Size(pnlValue.Width, 24);
+			btnMin.Size = new System.Drawing.Size(pnlValue.Width, DCVisual.InputForm.BUTTON_HEIGHT);
 			btnMin.Location = new System.Drawing.Point(pnlValue.Left, pnlValue.Bottom);
 			
 			VSBarValue.Parent = this;
-			VSBarValue.Size = new System.Drawing.Size(50, btnMax.Height + pnlValue.Height + btnMin.Height);
-			VSBarValue.Location = new System.Drawing.Point(btnMax.Right + 10, btnMax.Top);
+			VSBarValue.Size = new System.Drawing.Size(DCVisual.InputForm.SCROLLBAR_WIDTH, btnMax.Height + pnlValue.Height + btnMin.Height);
+			VSBarValue.Location = new System.Drawing.Point(btnMax.Right + DCVisual.InputForm.SCROLLBAR_GAP, btnMax.Top);
 			
 			if( definition.type != ParameterDefinition.EnParamType.TYPE_RELATIVE )
 			{
@@ -269,7 +269,7 @@ namespace DATACONNECTION
 			centerBar.AutoSize = false;
 			centerBar.Text = definition.GetValueList(mode_)[1];
 			centerBar.BackColor = System.Drawing.Color.Black;
-			centerBar.Size = new System.Drawing.Size(pnlValue.Width, 8);
+			centerBar.Size = new System.Drawing.Size(pnlValue.Width, DCVisual.InputForm.BAR_THICKNESS);
 			centerBar.Left = pnlValue.Left;
 			// Multiplies before dividing to keep integer precision. With -50..50, a center of 0,
 			// top 80 and height 160, this gives 156.

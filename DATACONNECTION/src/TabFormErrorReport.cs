@@ -256,11 +256,11 @@ namespace DATACONNECTION
 		/// <param name="errorInformation">??????????</param>
 		private void AddNewErrorTab(int index, string date, string errorInformation)
 		{
-			ErrorTabPage redPage = new ErrorTabPage(index, date, errorInformation);
+			ErrorTabPage errorPage = new ErrorTabPage(index, date, errorInformation);
 
-			redPage.RemoveTabPage += new DelRemoveTabPage(RemoveTabPage);
+			errorPage.RemoveTabPage += new DelRemoveTabPage(RemoveTabPage);
 
-			tabControl.TabPages.Add(redPage);
+			tabControl.TabPages.Add(errorPage);
 
 			Application.DoEvents();
 		}
@@ -617,20 +617,20 @@ namespace DATACONNECTION
 		private void pnlMain_Resize(object sender, EventArgs e)
 		{
 			btnCreateReport.Size = new Size(240, 32);
-			btnCreateReport.Location = new Point(16, 16);
+			btnCreateReport.Location = new Point(MARGIN, MARGIN);
 
 			pnlSavedDate.Size = new Size(btnCreateReport.Width, 56);
-			pnlSavedDate.Location = new Point(btnCreateReport.Left, btnCreateReport.Bottom + 16);
+			pnlSavedDate.Location = new Point(btnCreateReport.Left, btnCreateReport.Bottom + MARGIN);
 
 			// Width leaves 16 px each for the left margin, the gap after the button and the right
 			// margin, e.g. 800 - 240 - 48 = 512. Height leaves 16 px at the top and bottom.
-			pnlImages.Size = new Size(pnlMain.Width - btnCreateReport.Width - 48, pnlMain.Height - 32);
-			pnlImages.Location = new Point(btnCreateReport.Right + 16, 16);
+			pnlImages.Size = new Size(pnlMain.Width - btnCreateReport.Width - MARGIN * 3, pnlMain.Height - MARGIN * 2);
+			pnlImages.Location = new Point(btnCreateReport.Right + MARGIN, MARGIN);
 
 			// The error panel fills the space from 16 px below the saved-date panel down to the
 			// bottom of the images panel.
-			pnlError.Size = new Size(btnCreateReport.Width, pnlImages.Bottom - pnlSavedDate.Bottom - 16);
-			pnlError.Location = new Point(btnCreateReport.Left, pnlSavedDate.Bottom + 16);
+			pnlError.Size = new Size(btnCreateReport.Width, pnlImages.Bottom - pnlSavedDate.Bottom - MARGIN);
+			pnlError.Location = new Point(btnCreateReport.Left, pnlSavedDate.Bottom + MARGIN);
 		}
 
 		/// <summary>
@@ -677,10 +677,10 @@ namespace DATACONNECTION
 			lblImageX.Size = new Size(pictureSize.Width, 24);
 			// This reads pictureSize, the width pictureX is given below, so pictureX's right edge
 			// is 32 px left of center from the first pass on.
-			lblImageX.Location = new Point(pnlImages.Width / 2 - pictureSize.Width - 32, 8);
+			lblImageX.Location = new Point(pnlImages.Width / 2 - pictureSize.Width - (MARGIN * 2), MARGIN / 2);
 
 			pictureX.Size = pictureSize;
-			pictureX.Location = new Point(lblImageX.Left, lblImage.Bottom + 12);
+			pictureX.Location = new Point(lblImageX.Left, lblImage.Bottom + (GAP * 3/4));
 
 			// The "X" marker sits just left of pictureX, and the "Y" marker sits just right of
 			// pictureY.
@@ -688,7 +688,7 @@ namespace DATACONNECTION
 
 			lblImageY.Size = new Size(pictureSize.Width, 24);
 			// Image Y starts 32 px right of center, leaving a 64 px gap between the two pictures.
-			lblImageY.Location = new Point(pnlImages.Width / 2 + 32, lblImageX.Top);
+			lblImageY.Location = new Point(pnlImages.Width / 2 + (MARGIN * 2), lblImageX.Top);
 
 			pictureY.Size = pictureSize;
 			pictureY.Location = new Point(lblImageY.Left, pictureX.Top);

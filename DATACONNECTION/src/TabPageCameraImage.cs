@@ -25,7 +25,7 @@ namespace DATACONNECTION
         
         private bool finFlag = true;
         private int MinStartNumber { get { return 0; } }
-        private int MaxEndNumber { get { return 100; } }
+        private int MaxEndNumber { get { return FsmConst.MAX_IMAGE_COUNT; } }
         private BackgroundWorker backgrowndWokerDownload = null;
         private PictureBox ClickPictureBox;
 
@@ -164,8 +164,8 @@ namespace DATACONNECTION
         {
             // The wheel message comes from the form. It is acted on only when the pointer lies
             // inside the picture area in screen coordinates.
-            Point pointUL = (Point)pnlMain.PointToScreen(new Point(pnlPicture.Left, pnlPicture.Top));
-            Point pointDR = (Point)pnlMain.PointToScreen(new Point(pnlPicture.Right, pnlPicture.Bottom));
+            Point pointUL = pnlMain.PointToScreen(new Point(pnlPicture.Left, pnlPicture.Top));
+            Point pointDR = pnlMain.PointToScreen(new Point(pnlPicture.Right, pnlPicture.Bottom));
             
             bool range = true;
             range = range && (pointUL.X <= pointOnScreen.X);
@@ -232,7 +232,7 @@ namespace DATACONNECTION
             // info is split on '|'. Field 2 is "key=value" holding the date digits, and field 3,
             // when present, is "key=code,code,..." listing error codes.
             string[] data = info.Split('|');
-            string year = data[2].Split('=')[1];
+            string savedDate = data[2].Split('=')[1];
 
             if (data.Length >= 4)
             {
@@ -268,7 +268,7 @@ namespace DATACONNECTION
             {
                 // The first 12 date digits are read as yyyyMMddHHmm and shown as "yyyy.MM.dd
                 // HH:mm".
-                string k = year.Substring(0, 4) + "." + year.Substring(4, 2) + "." + year.Substring(6, 2) + "  " + year.Substring(8, 2) + ":" + year.Substring(10, 2);
+                string k = savedDate.Substring(0, 4) + "." + savedDate.Substring(4, 2) + "." + savedDate.Substring(6, 2) + "  " + savedDate.Substring(8, 2) + ":" + savedDate.Substring(10, 2);
                 pnlSub[pi].lblDate.Text = k;
                 pnlSub[pi].pictureX.Image = bmX;
                 pnlSub[pi].pictureY.Image = bmY;
@@ -321,7 +321,7 @@ namespace DATACONNECTION
                 Array.Resize(ref pSt, 1);
                 Array.Resize(ref pEn, 1);
                 pSt[0] = 1;
-                pEn[0] = 100;
+                pEn[0] = MaxEndNumber;
                 return false;
             }
 
@@ -466,7 +466,7 @@ namespace DATACONNECTION
             SetImageNo(st, en);
 
             this.Invoke(
-                        (DelStartProgress)progressStart,
+                        progressStart,
                         new object[]
                         { 
                             0, 
@@ -497,7 +497,7 @@ namespace DATACONNECTION
 
             //Invokeでミスる可能性があるのでUpしている
             this.Invoke(
-                        (DelReportProgress)progressUpdate,
+                        progressUpdate,
                         new object[]
                         {
                             100
@@ -564,7 +564,7 @@ namespace DATACONNECTION
                 // Progress is reported as a percentage of images finished. For example, image 3 of
                 // 12 reports 100 * 3 / 12 = 25.
                 this.Invoke(
-                            (DelReportProgress)progressUpdate,
+                            progressUpdate,
                             new object[]
                             { 
                                 100 * (i + 1) / imageNo.Length
@@ -613,11 +613,11 @@ namespace DATACONNECTION
 
         private void TabPageMemoryImage_Resize(object sender, EventArgs e)
         {
-            Size _s = this.Size;
+            Size size = this.Size;
             // Keeps a 16 by 20 pixel margin around the main panel.
-            _s.Width -= 16;
-            _s.Height -= 20;
-            pnlMain.Size = _s;
+            size.Width -= 16;
+            size.Height -= 20;
+            pnlMain.Size = size;
         }
 
 
@@ -691,7 +691,7 @@ namespace DATACONNECTION
 
         #region PictureWindowMethods
 
-        private void InitializePicturePanel(Int32 index)
+        private void InitializePicturePanel(Int32 count)
         {
             this.pnlPicture.Visible = false;
             // The panels of the previous download are released with their pictures.
@@ -705,7 +705,7 @@ namespace DATACONNECTION
             this.pnlPicture.Controls.Clear();
             if (FsmParam.modelName.IndexOf("R") >= 0)
             {
-                for (int i = 0; i < index; i++)
+                for (int i = 0; i < count; i++)
                 {
                     pnlPicture.Controls.Add(pnlSub[i]);
                     pnlSub[i].Clear();
@@ -715,7 +715,7 @@ namespace DATACONNECTION
             }
             else
             {
-                for (int i = 0; i < index; i++)
+                for (int i = 0; i < count; i++)
                 {
                     pnlPicture.Controls.Add(pnlSub[i]);
                     pnlSub[i].Clear();
@@ -726,13 +726,13 @@ namespace DATACONNECTION
             }
         }
 
-        private void SetPicturePanel(Int32 index)
+        private void SetPicturePanel(Int32 count)
         {
             // Always builds MaxEndNumber panels. Every picture box in them shares the one context
             // menu.
-            this.pnlSub = new PicturePanel[index];
+            this.pnlSub = new PicturePanel[count];
 
-            for (int i = 0; i < index; i++ )
+            for (int i = 0; i < count; i++ )
             {
                 pnlSub[i] = new PicturePanel();
                 pnlSub[i].SuspendLayout();
