@@ -52,7 +52,6 @@ namespace DATACONNECTION
         /// <returns></returns>
         public static bool ShuffleEX(byte[] inputBuffer, out byte[] outputBuffer, bool isShuffle, int interval)
         {
-            byte[] temp;
             int length, n1, n2, index_i, index_o, i, j;
             int offset = 0;
 
@@ -158,15 +157,12 @@ namespace DATACONNECTION
             // Unlike the other methods here, this returns null on failure instead of a flag.
             try
             {
-                Byte[] compressed;
                 MemoryStream ms = new MemoryStream();
                 using (GZipStream compressStream = new GZipStream(ms, CompressionMode.Compress, leaveOpen: true))
                 {
                     compressStream.Write(plain, 0, plain.Length);
                 }
-                compressed = ms.ToArray();
-
-                return compressed;
+                return ms.ToArray();
             }
             catch
             {

@@ -754,15 +754,12 @@ namespace DATACONNECTION
 		private bool StartDownloadAndUpgrade(string model)
 		{
 			bool isDownloaded = false;
-			DelTouchControl touch=null;
 			RenewStatus( EnUpgradeState.STATE_WAIT_USER_INPUT );
 			if ( FsmText.ShowQuestionMessage( FsmText.MESSAGE_NEW_FIRMWARE_FOUND_AND_ASK(model),"Data Connection" ) )
 			{
 			    RenewStatus( EnUpgradeState.STATE_IDLE );
 			    isDownloaded = true;
-			    if ( touch==null )
-				    touch = delegate { DownloadAndUpgrade( null,null ); };
-				this.Invoke( touch );
+				this.Invoke( new DelTouchControl( delegate { DownloadAndUpgrade( null,null ); } ) );
 			}
 			return isDownloaded;
 		}
@@ -930,11 +927,11 @@ namespace DATACONNECTION
 		}
 		bool UpdatePcSoftware()
 		{
-            Action<bool> ccLocal = delegate(bool value) { IniFile.backup_.value = value; };
-			this.Invoke(ccLocal, true);
+            Action<bool> setBackup = delegate(bool value) { IniFile.backup_.value = value; };
+			this.Invoke(setBackup, true);
 			if (StartAutoUpdate())
 			{
-				this.Invoke(ccLocal, false);
+				this.Invoke(setBackup, false);
 			    FsmText.ShowInformationMessage(FsmText.MESSAGE_UPDATE_CANCELED, "Data Connection");
 			    if (isStartUp)
 			    {

@@ -141,7 +141,7 @@ namespace DATACONNECTION{
         public static bool isPermitOldBord_ = true;
         public static bool isOldFjuFile_ = true;
 
-        private bool   isUpgade_;
+        private bool   isFirmwareUpgradeSkipped_;
 
 
         private EnUpgradeState upgradeState_;
@@ -1071,17 +1071,13 @@ namespace DATACONNECTION{
         private Boolean StartDownloadAndUpgrade(String model) {
             Boolean isSoftWareUpdated = false;
 
-            DelTouchControl dlgDownload = null;
-
-            isSoftWareUpdated = false;
             RenewStatus( EnUpgradeState.STATE_WAIT_USER_INPUT );
     
             if( FsmText.ShowQuestionMessage( FsmText.MESSAGE_NEW_FIRMWARE_FOUND_AND_ASK(model) , "Data Connection") ) {
                 RenewStatus( EnUpgradeState.STATE_IDLE );
                 isSoftWareUpdated = true;
 
-                if( dlgDownload == null ) dlgDownload = delegate(){ DownloadAndUpgrade( null, null ); };
-                this.Invoke( dlgDownload );
+                this.Invoke( new DelTouchControl( delegate{ DownloadAndUpgrade( null, null ); } ) );
             }
 
             return isSoftWareUpdated;
@@ -1582,7 +1578,7 @@ namespace DATACONNECTION{
             }
 
 
-            isUpgade_ = false;
+            isFirmwareUpgradeSkipped_ = false;
             if( !isVersionConfirmed_ && VersionManager.CompareVersion( pcug_.newFirmwareVersion, VersionManager.currentFirmwareVersion ) <= 0 ){
                 if( RenewStatus( EnUpgradeState.STATE_WAIT_USER_INPUT ) ){
                     FsmText.ShowErrorMessage( FsmText.ERROR_USB_CONNECTION , "Data Connection");
@@ -1610,7 +1606,7 @@ namespace DATACONNECTION{
                         RenewStatus( EnUpgradeState.STATE_IDLE );
                         return;
                     }
-                    isUpgade_ = true;
+                    isFirmwareUpgradeSkipped_ = true;
                 }
             }
 
@@ -1737,12 +1733,12 @@ namespace DATACONNECTION{
         private Boolean ExtractAndLoadData( Byte[] buffer ){
 
             Byte[] input = buffer;
-            Byte[] temp; 
+            Byte[] compressed; 
             Byte[] data;
 
-            if( SELNODORFileHandler.ShuffleEX( input, out temp, false, 3 ) ){ GC.Collect(); return true; }
+            if( SELNODORFileHandler.ShuffleEX( input, out compressed, false, 3 ) ){ GC.Collect(); return true; }
 
-            if( SELNODORFileHandler.GZipDecompress( temp, out data ) ){ GC.Collect(); return true; }
+            if( SELNODORFileHandler.GZipDecompress( compressed, out data ) ){ GC.Collect(); return true; }
 
             String dataString = System.Text.Encoding.ASCII.GetString( data );
             Boolean isFju = dataString.Split( new String[]{"\0FJU"}, StringSplitOptions.None ).Length == 3;
@@ -1759,7 +1755,7 @@ namespace DATACONNECTION{
 
         private void StartUpgradingSplicer(){
 
-            if(!isUpgade_) 
+            if(!isFirmwareUpgradeSkipped_) 
             {
                 if(FsmUSBComm.StartTransfer()){ RenewStatus( EnUpgradeState.STATE_IDLE ); return; }
             
@@ -1784,7 +1780,7 @@ namespace DATACONNECTION{
 
                 FsmText.ShowInformationMessage( FsmText.MESSAGE_UPDATE_SKIPPED_AND_RESTART , "Data Connection");
             }
-                isUpgade_ = false;
+                isFirmwareUpgradeSkipped_ = false;
 
             if( RenewStatus( EnUpgradeState.STATE_UPDATING ) ){ return; }
 

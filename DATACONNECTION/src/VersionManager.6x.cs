@@ -61,10 +61,9 @@ namespace DATACONNECTION
         }
 
         /// <summary>
-        /// True when no network is available, which is the reverse of what the name says.
-        /// GetUpdateInformation depends on that inverted sense.
+        /// True when no network is available.
         /// </summary>
-        private static bool isNetworkConnected
+        private static bool isNetworkUnavailable
         {
             get { return( !System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ); }
         }
@@ -98,7 +97,7 @@ namespace DATACONNECTION
             XmlDocument xmlDoc      = new XmlDocument();
 
             // Returns before anything is loaded, and both isChecked flags stay false.
-            if ( isNetworkConnected )
+            if ( isNetworkUnavailable )
             {
                 return ( true );
             }

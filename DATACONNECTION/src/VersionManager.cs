@@ -22,82 +22,82 @@ namespace DATACONNECTION
             public string notice;
             public bool PerseXML(XmlNode node, XmlNamespaceManager nameSpaceManager)
             {
-                XmlNode dateNode = node.SelectSingleNode("@date", nameSpaceManager);
-                if (dateNode != null)
+                XmlNode valueNode = node.SelectSingleNode("@date", nameSpaceManager);
+                if (valueNode != null)
                 {
-                    this.date = dateNode.InnerText;
+                    this.date = valueNode.InnerText;
                 }
                 else
                 {
                     return true;
                 }
-                dateNode = node.SelectSingleNode("mk:file-name", nameSpaceManager);
-                if (dateNode != null)
+                valueNode = node.SelectSingleNode("mk:file-name", nameSpaceManager);
+                if (valueNode != null)
                 {
-                    this.fileName = dateNode.InnerText;
+                    this.fileName = valueNode.InnerText;
                 }
                 else
                 {
                     this.fileName = "";
                 }
-                dateNode = node.SelectSingleNode("mk:directory", nameSpaceManager);
-                if (dateNode != null)
+                valueNode = node.SelectSingleNode("mk:directory", nameSpaceManager);
+                if (valueNode != null)
                 {
-                    this.directory = dateNode.InnerText;
+                    this.directory = valueNode.InnerText;
                 }
                 else
                 {
                     this.directory = "";
                 }
-                dateNode = node.SelectSingleNode("mk:directory2", nameSpaceManager);
-                if(dateNode != null)
+                valueNode = node.SelectSingleNode("mk:directory2", nameSpaceManager);
+                if(valueNode != null)
                 {
-                    this.directory2 = dateNode.InnerText;
+                    this.directory2 = valueNode.InnerText;
                 }
                 else
                 {
                     this.directory2 = "";
                 }
-                dateNode = node.SelectSingleNode("mk:version", nameSpaceManager);
-                if (dateNode != null)
+                valueNode = node.SelectSingleNode("mk:version", nameSpaceManager);
+                if (valueNode != null)
                 {
-                    this.version = dateNode.InnerText;
+                    this.version = valueNode.InnerText;
                 }
                 else
                 {
                     return true;
                 }
-                dateNode = node.SelectSingleNode("mk:file-size", nameSpaceManager);
-                if (dateNode != null)
+                valueNode = node.SelectSingleNode("mk:file-size", nameSpaceManager);
+                if (valueNode != null)
                 {
-                    this.fileSize = dateNode.InnerText;
+                    this.fileSize = valueNode.InnerText;
                 }
                 else
                 {
                     this.fileSize = "";
                 }
-                dateNode = node.SelectSingleNode("mk:information", nameSpaceManager);
-                if (dateNode != null)
+                valueNode = node.SelectSingleNode("mk:information", nameSpaceManager);
+                if (valueNode != null)
                 {
-                    this.notice = dateNode.InnerText;
+                    this.notice = valueNode.InnerText;
                 }
                 else
                 {
                     this.notice = "";
                 }
-                dateNode = node.SelectSingleNode("mk:versionBLE", nameSpaceManager);
-                if (dateNode != null)
+                valueNode = node.SelectSingleNode("mk:versionBLE", nameSpaceManager);
+                if (valueNode != null)
                 {
-                    this.versionBLE = dateNode.InnerText;
+                    this.versionBLE = valueNode.InnerText;
                 }
                 else
                 {
                     this.versionBLE = "";
                 }
-                dateNode = node.SelectSingleNode("mk:versionGuide", nameSpaceManager);
-                if (dateNode != null)
+                valueNode = node.SelectSingleNode("mk:versionGuide", nameSpaceManager);
+                if (valueNode != null)
                 {
-                    this.versionGuide = dateNode.InnerText;
+                    this.versionGuide = valueNode.InnerText;
                 }
                 else
                 {
@@ -292,7 +292,7 @@ namespace DATACONNECTION
         }
             
         
-        private static bool isNetworkConnected
+        private static bool isNetworkUnavailable
         {
             get
             {
@@ -343,7 +343,7 @@ namespace DATACONNECTION
 
             XmlDocument document = new XmlDocument();
 
-            if (VersionManager.isNetworkConnected)
+            if (VersionManager.isNetworkUnavailable)
             {
                 return true;
             }
